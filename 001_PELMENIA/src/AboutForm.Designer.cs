@@ -143,7 +143,7 @@ namespace PELMENIA
 			this.tordezo_logo.BackColor = System.Drawing.Color.Transparent;
 			this.tordezo_logo.BackgroundImage = null;
 			this.tordezo_logo.Font = null;
-			this.tordezo_logo.Image = Properties.Resources.tordezo_alpha;
+			this.tordezo_logo.Image = Properties.Resources.bolid_alpha;
 			this.tordezo_logo.ImageLocation = null;
 			this.tordezo_logo.Name = "tordezo_logo";
 			this.tordezo_logo.TabStop = false;

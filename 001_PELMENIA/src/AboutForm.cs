@@ -35,7 +35,7 @@ namespace PELMENIA
 			BuildDate.Text = string.Format("{0}: {1}", Language.Translate("BuildDate"), dateTimew.ToString("dd.MM.yyyy HH:mm:ss"));
 
 			// Установить логотип
-			tordezo_logo.Image = Thread.CurrentThread.CurrentCulture.TwoLetterISOLanguageName == "en" ? Properties.Resources.tordezo_alpha_en : Properties.Resources.tordezo_alpha;
+			tordezo_logo.Image = Thread.CurrentThread.CurrentCulture.TwoLetterISOLanguageName == "en" ? Properties.Resources.bolid_alpha_en : Properties.Resources.bolid_alpha;
 		}
 
 		/// <summary>

@@ -71,7 +71,7 @@ namespace PELMENIA
             // если длина трека менее или равно 2-ном точкам, то все составляющие трек точки попадают в вывод
             if (this.track.Count <= 2)
             {
-                for (int i = 0; i < 2; i++)
+                for (int i = 0; i < 2 && i < this.track.Count; i++)
                 {
                     this.visiblePoints.Add(i);
                 }

@@ -7,11 +7,6 @@ using System.Drawing.Text;
 
 namespace PELMENIA
 {
-	public interface IMapDraw
-  {
-    void DrawOnMap( Graphics graphics );
-  }
-
   /// <summary>
   /// Off-screen bitmap that the map is drawn into before being copied to the window; draw calls are
   /// serialized on one lock.

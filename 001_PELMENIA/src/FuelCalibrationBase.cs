@@ -27,7 +27,7 @@ namespace PELMENIA
             protected NpgsqlConnection _dbConn = new NpgsqlConnection();
 
             protected Dictionary<int, List<Point>> _ur02Cache = new Dictionary<int, List<Point>>();
-            protected Dictionary<drarorio.IMEI, List<Point>> _ur03Cache = new Dictionary<drarorio.IMEI, List<Point>>();
+            protected Dictionary<IMEI, List<Point>> _ur03Cache = new Dictionary<IMEI, List<Point>>();
         
         #endregion
 
@@ -55,7 +55,7 @@ namespace PELMENIA
                 {
                     _ur02Cache[v.Key] = Interpolation(v.Value);
                 }
-                Dictionary<drarorio.IMEI, List<Point>> d2 = new Dictionary<drarorio.IMEI, List<Point>>(_ur03Cache);
+                Dictionary<IMEI, List<Point>> d2 = new Dictionary<IMEI, List<Point>>(_ur03Cache);
                 foreach (var v in d2)
                 {
                     _ur03Cache[v.Key] = Interpolation(v.Value);
@@ -125,7 +125,7 @@ namespace PELMENIA
                 throw new NotImplementedException();
             }
 
-            public virtual List<Point> GetCalData(drarorio.IMEI imei)
+            public virtual List<Point> GetCalData(IMEI imei)
             {
                 throw new NotImplementedException();
             }
@@ -155,11 +155,11 @@ namespace PELMENIA
                 throw new NotImplementedException();
             }
 
-            public virtual void SetCalData(drarorio.IMEI imei, List<Point> points)
+            public virtual void SetCalData(IMEI imei, List<Point> points)
             {
                 // A curve needs at least two points. The cache is updated before the database
                 // write, so if ExecuteNonQuery throws, the cache already holds the new curve.
-                if (points.Count < 2) throw new Exception(drarorio.util.Language.Translate("NoPoints"));
+                if (points.Count < 2) throw new Exception(Language.Translate("NoPoints"));
 
                 bool exist = _ur03Cache.ContainsKey(imei);
 
@@ -173,7 +173,7 @@ namespace PELMENIA
                 cmd.ExecuteNonQuery();
             }
 
-            protected virtual string GetQueryForUpdateDataImei(List<Point> points, drarorio.IMEI imei)
+            protected virtual string GetQueryForUpdateDataImei(List<Point> points, IMEI imei)
             {
                 throw new NotImplementedException();
             }
@@ -188,7 +188,7 @@ namespace PELMENIA
                 throw new NotImplementedException();
             }
 
-            public virtual int ConvertValue(drarorio.IMEI imei, int hw_unit)
+            public virtual int ConvertValue(IMEI imei, int hw_unit)
             {
                 throw new NotImplementedException();
             }
@@ -217,7 +217,7 @@ namespace PELMENIA
                 return _ur02Cache.ContainsKey(id);
             }
 
-            public virtual bool IsCalDataExist(drarorio.IMEI imei)
+            public virtual bool IsCalDataExist(IMEI imei)
             {
                 return _ur03Cache.ContainsKey(imei);
             }

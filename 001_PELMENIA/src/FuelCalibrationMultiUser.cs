@@ -6,7 +6,6 @@ namespace PELMENIA
     using System.Text;
     using Npgsql;
 
-    using DbCallbackEventHandler = PELMENIA.CommonDb.DbCallbackEventHandler;
     using System.Drawing;
 
     /// <summary>

@@ -1,5 +1,4 @@
 using System.Drawing;
-using GMap;
 
 namespace PELMENIA
 {
@@ -17,7 +16,7 @@ namespace PELMENIA
         /// <summary>
         /// Passed by ref, so the loader can change the shared map state.
         /// </summary>
-        void OnMapChange(ref MapInfo mapInfo);
+        void OnMapChange(ref GMap.MapInfo mapInfo);
 
         void Abort();
     }

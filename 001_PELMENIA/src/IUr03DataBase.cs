@@ -48,4 +48,6 @@ namespace PELMENIA
 
         gps_data_frame GetLastVisiblePoint(IMEI imei);
     }
+
+    delegate void DbCallbackEventHandler(IMEI imei, string cmd);
 }

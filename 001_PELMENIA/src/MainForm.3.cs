@@ -5,11 +5,6 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using System.Globalization;
 using System.ComponentModel;
-using PELMENIA.Helpers;
-using PELMENIA.net_client;
-using Ur03Helpers;
-using Ur03HelperComponents;
-using Ur03GpsdBridge;
 using drarorio;
 
 namespace PELMENIA
@@ -68,9 +63,9 @@ namespace PELMENIA
             ConfigurationTrackWidth.Text = string.Format("{0}", trackWidth);
 
             uint incorrectPointsCount = 0;
-            // The rejected-point count comes out of GetGPSData through the out parameter. It is
+            // The rejected-point count comes out of GetGPSData through the ref parameter. It is
             // set only during this call, so it must be read after it.
-            TrackHelper.SetUR02Track (Ur02DataBase.GetGPSData(device.device_id, PELMENIA02TrackBeginTime.Value, PELMENIA02TrackEndTime.Value, out incorrectPointsCount), device.device_id, device.device_name, PELMENIA02TrackBeginTime.Value, PELMENIA02TrackEndTime.Value);
+            TrackHelper.SetUR02Track (Ur02DataBase.GetGPSData(device.device_id, PELMENIA02TrackBeginTime.Value, PELMENIA02TrackEndTime.Value, ref incorrectPointsCount), device.device_id, device.device_name, PELMENIA02TrackBeginTime.Value, PELMENIA02TrackEndTime.Value);
 
             // The track settings panel is shown only when the loaded window actually contains
             // points.
@@ -313,7 +308,7 @@ namespace PELMENIA
             ConfigurationTrackWidth.Text = string.Format("{0}", trackWidth);
 
             uint incorrectPointsCount = 0; 
-            TrackHelper.SetUR03Track (Db.Ur03DataBase.GetGPSData(device.Imei, PELMENIA03TrackBeginTime.Value, PELMENIA03TrackEndTime.Value, out incorrectPointsCount), device.Imei, device.Name, PELMENIA03TrackBeginTime.Value, PELMENIA03TrackEndTime.Value);
+            TrackHelper.SetUR03Track (Db.Ur03DataBase.GetGPSData(device.Imei, PELMENIA03TrackBeginTime.Value, PELMENIA03TrackEndTime.Value, ref incorrectPointsCount), device.Imei, device.Name, PELMENIA03TrackBeginTime.Value, PELMENIA03TrackEndTime.Value);
 
             ConfigurationTrackVisible(!TrackHelper.IsEmpty());
 
@@ -466,7 +461,7 @@ namespace PELMENIA
             Program.MF.editedZonePanel.Visible = enabled;
             // While a zone is being edited, the zone list is disabled and map clicks go to zone
             // editing, so the selection cannot change mid-edit.
-            MapMouseMode = enabled ? MAP_MOUSE_MODE.MMM_ZONE_EDIT : MAP_MOUSE_MODE.MMM_DEFAULT;
+            MapMouseMode = enabled ? MAP_MOUSE_MODE.ZONE_EDIT : MAP_MOUSE_MODE.DEFAULT;
             Map.RedrawMap();
         }
 

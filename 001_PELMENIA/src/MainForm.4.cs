@@ -1,18 +1,11 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using ifgps;
 
 namespace PELMENIA
 {
 	public partial class MainForm : Form, IMessageFilter
 	{
-		public enum MAP_MOUSE_MODE : uint
-		{
-			DEFAULT = 0,
-			MAP_MOVE = 1,
-			ZONE_EDIT = 2
-		}
 		public class Pair<T, U>
 		{
 			public Pair()
@@ -36,8 +29,6 @@ namespace PELMENIA
 		private delegate void enable_clear_rule_button(bool enable);
 		private delegate void SetTopMessageLabelTextDelegate(string message, bool warning);
 		private delegate void TSActivateDelegate();
-		private delegate void updatePlayTrackMenuItemsStateDelegate(bool trackPlayerInProgress);
-		private delegate void deviceListsUpdateDelegate(bool throwExceptions);
 		private delegate void LoadMapFromNetworkButtonSetDelegate(bool chk);
 		private delegate void SelectedPointListViewSetDataDelegate(map_point_t selected_element, IMEI currentDeviceIMEI, int currentDeviceID, string currentDeviceName);
 		private delegate void TSEnablePrevNextPointButtonsDelegate(bool enable);

@@ -7,9 +7,6 @@ using System.Threading;
 using Npgsql;
 
 
-using Ur02Message;
-using GpsMessage;
-using Db;
 
 namespace PELMENIA
 {
@@ -320,25 +317,25 @@ namespace PELMENIA
             Ur02DataBase.Disconnect();
             if (MainTabControl.TabPages.Contains(PELMENIA02TabPage)) MainTabControl.TabPages.Remove(PELMENIA02TabPage);
 
-            Ur03DataBase.Disconnect();
-            Ur03DataBase.AutoConnect();
+            Db.Ur03DataBase.Disconnect();
+            Db.Ur03DataBase.AutoConnect();
             TrackHelper.ResetTrack();
             Ur03TrackingHelper.Clear();
 
-            if (Ur03DataBase.IsSubsystemOnline())
+            if (Db.Ur03DataBase.IsSubsystemOnline())
             {
-                Ur03DataBase.DbCallbackEvent += DbNotifyCallback;
+                Db.Ur03DataBase.DbCallbackEvent += DbNotifyCallback;
 
                 // Connecting and then immediately disconnecting fuel calibration leaves it closed
                 // either way; whatever AutoConnect does on connect happens once here.
-                FuelCalibration.Disconnect();
-                FuelCalibration.AutoConnect();
-                FuelCalibration.Disconnect();
+                Db.FuelCalibration.Disconnect();
+                Db.FuelCalibration.AutoConnect();
+                Db.FuelCalibration.Disconnect();
 
                 return true;
             }
 
-            Ur03DataBase.Disconnect();
+            Db.Ur03DataBase.Disconnect();
             UR03DeleteMenuItem.Enabled = false;
             MessageBox.Show(Language.Translate("ServiceGpsServerNotRunningOnServer"),
                             Language.Translate("Warning"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -354,10 +351,10 @@ namespace PELMENIA
         public bool DbReinitUr02Ur03Mode()
         {
             Ur02DataBase.Disconnect();
-            Ur03DataBase.Disconnect();
+            Db.Ur03DataBase.Disconnect();
 
             Ur02DataBase.Connect();
-            Ur03DataBase.AutoConnect();
+            Db.Ur03DataBase.AutoConnect();
 
             TrackHelper.ResetTrack();
             Ur03TrackingHelper.Clear();
@@ -378,7 +375,7 @@ namespace PELMENIA
             }
 
             // Проверяем доступность УР03. Если доступен то отображаем вкладку PELMENIA03 и пункт меню Удалить УР03
-            if (Ur03DataBase.IsSubsystemOnline())
+            if (Db.Ur03DataBase.IsSubsystemOnline())
             {
                 if (!MainTabControl.TabPages.Contains(PELMENIA03TabPage)) MainTabControl.TabPages.Add(PELMENIA03TabPage);
 
@@ -386,7 +383,7 @@ namespace PELMENIA
             }
             else
             {
-                Ur03DataBase.Disconnect();
+                Db.Ur03DataBase.Disconnect();
                 MainTabControl.TabPages.Remove(PELMENIA03TabPage);
                 UR03DeleteMenuItem.Enabled = false;
             }
@@ -409,9 +406,9 @@ namespace PELMENIA
                 MainTabControl.SelectedIndex = (visibleTab >= 0 && visibleTab < MainTabControl.TabCount) ? visibleTab : 0;
             }
 
-            FuelCalibration.Disconnect();
-            FuelCalibration.AutoConnect();
-            FuelCalibration.Disconnect();
+            Db.FuelCalibration.Disconnect();
+            Db.FuelCalibration.AutoConnect();
+            Db.FuelCalibration.Disconnect();
 
             return true;
         }
@@ -433,7 +430,7 @@ namespace PELMENIA
         {
             try
             {
-                if (Ur03DataBase.IsConnected())
+                if (Db.Ur03DataBase.IsConnected())
                 {
                     InternalUpdateUr03DeviceList();
                     UpdateUr03TrackingHelper();
@@ -462,7 +459,7 @@ namespace PELMENIA
             {
                 if (Ur02DataBase.IsConnected()) Ur02DataBase.SafeLoadDeviceList(ur02Multilist);
 
-                if (Ur03DataBase.IsConnected())
+                if (Db.Ur03DataBase.IsConnected())
                 {
                     InternalUpdateUr03DeviceList();
                     UpdateUr03TrackingHelper();
@@ -515,7 +512,7 @@ namespace PELMENIA
                 ur03_multilist.BeginUpdate();
                 ur03_multilist.Clear();
 
-                List<Ur03Device> ur03_devs = Ur03DataBase.GetDeviceList();
+                List<Ur03Device> ur03_devs = Db.Ur03DataBase.GetDeviceList();
 
                 foreach (Ur03Device dev in ur03_devs)
                 {
@@ -603,7 +600,7 @@ namespace PELMENIA
 
                 // The alarm state is recomputed on every refresh, so it returns to normal once no
                 // device has both alarm flags set.
-                Headers.SetAlarmState(alarmState ? Headers.AlarmState.AlarmState : Headers.AlarmState.NormalState);
+                Headers.SetAlarmState(alarmState ? Headers.AlarmState.AlarmOn : Headers.AlarmState.AlarmOff);
             }
             finally
             {
@@ -635,7 +632,7 @@ namespace PELMENIA
             Map.Free();
 
             Ur02DataBase.Disconnect();
-            Ur03DataBase.Dispose();
+            Db.Ur03DataBase.Dispose();
 		}
 
 		private void SplitContainer_SplitterMoved(object sender, SplitterEventArgs e)

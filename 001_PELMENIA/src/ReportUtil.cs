@@ -13,7 +13,6 @@ using NpgsqlTypes;
 using PELMENIA.forms;
 
 using drarorio;
-using ifgpsd;
 
 namespace PELMENIA
 {
@@ -214,7 +213,7 @@ namespace PELMENIA
       points_of_interest.Insert(0, new reportAttentionRecord(track[0], 0, Language.Translate("TheRouteStarts")));
       points_of_interest.Add(new reportAttentionRecord(track[last_pos], last_pos, Language.Translate("EndOfRoute")));
 
-      Program.MF.TSProgressBarShow(false);
+      Program.MF.TSProgressBarShow(false, null);
       Program.MF.Enabled = true;
 
       return points_of_interest;

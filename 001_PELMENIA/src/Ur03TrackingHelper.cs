@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using drarorio;
-using Db;
 
 namespace PELMENIA
 {

@@ -73,7 +73,7 @@ namespace PELMENIA
       if ( _pointIndexInZoneList < 0 || _pointIndexInZoneList >= zone.WgsPoints.Count )
         throw new ArgumentOutOfRangeException( "_pointIndexInZoneList" );
 
-      PointLatLng wgsPoint = Program.MF.Map.WindowPointToWGS84Point( mouseX, mouseY );
+      WGS84Point wgsPoint = Program.MF.Map.WindowPointToWGS84Point( mouseX, mouseY );
       // The vertex is moved in place, so the edited zone changes on every mouse move and nothing
       // is rolled back here.
       zone.WgsPoints[ _pointIndexInZoneList ] = wgsPoint;

@@ -790,7 +790,7 @@ namespace PELMENIA
 
         // A dashed line marks a segment whose ends share the same non-operable GPS status, such as
         // a stretch with signal lost.
-        if (p0_info.get_status() != (gps_state_t.GPS_OPERABLE) &&
+        if (p0_info.get_status() != (WPOINT_STATUS.DEFAULT) &&
             p0_info.get_status() == p1_info.get_status())
         {
           m_lost_tracks_pen.Brush = p0_info.get_status_brush();

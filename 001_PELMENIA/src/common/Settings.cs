@@ -2,10 +2,8 @@ using System;
 using System.Data.SqlClient;
 using System.Globalization;
 using System.Drawing;
-using PELMENIA.language;
 using System.Windows.Forms;
 using System.Net;
-using Torvavio.security;
 
 namespace PELMENIA.common
 {

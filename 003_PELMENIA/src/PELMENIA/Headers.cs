@@ -347,10 +347,10 @@ namespace PELMENIA
       // on with_message.
       if (with_message && !OptForm.Settings.IsAdministrativeMode)
       {
-        MessageBox.Show(
+        System.Windows.Forms.MessageBox.Show(
           Language.Translate(@"RequestedActionAvailableOnlyAdminMode"),
           Language.Translate(@"Warning"),
-          MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+          System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
       }
       return OptForm.Settings.IsAdministrativeMode;
     } //CheckAdminMode

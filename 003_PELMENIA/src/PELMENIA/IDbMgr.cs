@@ -8,6 +8,10 @@ namespace PELMENIA
     /// </summary>
     interface IDbMgr
     {
+        void SetAuthData(string host, int port, string userName, string password);
+        void Connect();
+        void Dispose();
+
         List<Ur03Device> dbMgrGetDeviceList();
         List<string> dbMgrGetUserList();
         void dbMgrCreateUser(string userName, string userPassword, int connLimit);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using drarorio;
-using PELMENIA.Db;
 using PELMENIA.common;
 
 namespace PELMENIA
@@ -56,7 +55,7 @@ namespace PELMENIA
             {
                 // Only CommonDbException is turned into a false result; any other exception
                 // propagates to the caller.
-                Ur03DataBase.AutoConnect();
+                Db.Ur03DataBase.AutoConnect();
                 // The culture is set only after the database connects, and only on the calling
                 // thread; other threads keep their own culture.
                 Thread.CurrentThread.CurrentCulture = PELMENIA.OptForm.Settings.LanguageInterface;
@@ -72,14 +71,14 @@ namespace PELMENIA
 
         public bool IsConnected()
         {
-            return Ur03DataBase.IsConnected();
+            return Db.Ur03DataBase.IsConnected();
         }
 
         public void Disconnect()
         {
             // Both databases are disconnected, although IsConnected checks only Ur03.
             Ur02DataBase.Disconnect();
-            Ur03DataBase.Disconnect();
+            Db.Ur03DataBase.Disconnect();
         }
 
         public String GetDescription(String imei)
@@ -146,7 +145,7 @@ namespace PELMENIA
 
             // Fuel calibration must be connected before consumption can be computed; without it
             // the result is -1.
-            if (FuelCalibration.AutoConnect() == false)
+            if (Db.FuelCalibration.AutoConnect() == false)
             {
                 m_lastError = "failed to get the levels of fuel";
                 return -1;
@@ -199,7 +198,7 @@ namespace PELMENIA
 
             // realize_position starts at 0 and is passed by reference; its updated value is not
             // used after this call.
-            List<gps_data_frame> gpsFrames = Ur03DataBase.GetGPSData(device.Imei, startDate, endDate, ref realize_position);
+            List<gps_data_frame> gpsFrames = Db.Ur03DataBase.GetGPSData(device.Imei, startDate, endDate, ref realize_position);
 
             // The track is stored in TrackHelper and then read back from it, so TrackHelper holds
             // the last loaded track, shared with GetFuel.
