@@ -43,6 +43,15 @@ namespace PELMENIA
         private Point m_start_location = Point.Empty;
         private float _configurationTrackWidthSave = 10f;
 
+        internal GMap Map;
+        private WindowState _windowState;
+        private MAP_MOUSE_MODE _mapMouseMode;
+        private MAP_MOUSE_MODE LastMapMouseMode;
+        private int m_coord_fmt;
+        private int ur02DisplayDuringRouteHeight;
+        private int ur03DisplayDuringRouteHeight;
+        private bool ur_mulitlist_actual;
+
 		public MainForm()
 		{
             StartUpForm.SetMessage(Language.Translate("InitializeUserInterface"));
