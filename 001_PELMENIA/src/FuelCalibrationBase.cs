@@ -84,11 +84,10 @@ namespace PELMENIA
 
                 _dbConnStringBuilder.Host = OptForm.Settings.DbServer;
                 _dbConnStringBuilder.Port = OptForm.Settings.DbPort;
-                _dbConnStringBuilder.UserName = OptForm.Settings.DbUser;
+                _dbConnStringBuilder.Username = OptForm.Settings.DbUser;
                 _dbConnStringBuilder.Password = OptForm.Settings.DbPassword;
                 _dbConnStringBuilder.Database = _dbName;
                 _dbConnStringBuilder.Pooling = false;
-                _dbConnStringBuilder.SyncNotification = false;
                 _dbConn.ConnectionString = _dbConnStringBuilder.ConnectionString;
 
                 try

@@ -228,12 +228,12 @@ namespace PELMENIA
         public static void dbErrorMessage(Exception e)
         {
             string message = string.Empty;
-            var error = e as NpgsqlException;
+            var error = e as PostgresException;
             if (error != null)
             {
                 // SQLSTATE class 28 is "invalid authorization specification", which covers a bad
                 // login or password.
-                if (error.Code.StartsWith("28")) message = Language.Translate("NotValidUserNameAndPassword");
+                if (error.SqlState.StartsWith("28")) message = Language.Translate("NotValidUserNameAndPassword");
             }
 
             LogError("*** DB Exception ***", e, false);

@@ -43,12 +43,11 @@ namespace PELMENIA
             _dbConnStringBuilder.Host = OptForm.Settings.DbServer;
             _dbConnStringBuilder.Port = OptForm.Settings.DbPort;
             _dbConnStringBuilder.Database = _dbName;
-            _dbConnStringBuilder.UserName = OptForm.Settings.DbUser;
+            _dbConnStringBuilder.Username = OptForm.Settings.DbUser;
             _dbConnStringBuilder.Password = OptForm.Settings.DbPassword;
             // Pooling is off, so Close in Disconnect really closes the socket instead of returning
             // it to a pool.
             _dbConnStringBuilder.Pooling = false;
-            _dbConnStringBuilder.SyncNotification = false;
             // Settings are reread on every Connect, so changes in the options form take effect on
             // reconnect.
             _dbConn.ConnectionString = _dbConnStringBuilder.ConnectionString;

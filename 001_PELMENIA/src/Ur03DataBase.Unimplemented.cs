@@ -37,7 +37,7 @@ namespace PELMENIA
         {
             _dbConnStringBuilder.Host = host;
             _dbConnStringBuilder.Port = port;
-            _dbConnStringBuilder.UserName = userName;
+            _dbConnStringBuilder.Username = userName;
             _dbConnStringBuilder.Password = password;
         }
 
@@ -55,7 +55,6 @@ namespace PELMENIA
         {
             _dbConnStringBuilder.Database = _dbName;
             _dbConnStringBuilder.Pooling = false;
-            _dbConnStringBuilder.SyncNotification = false;
 
             _dbConn.ConnectionString = _dbConnStringBuilder.ConnectionString;
 

@@ -85,7 +85,7 @@ namespace PELMENIA.DbMgr
     {
       // PostgreSQL SQLSTATE 42501 is insufficient privilege; the user gets an extra hint about
       // which account to use.
-      if ( e is NpgsqlException && ( (NpgsqlException)e ).Code == "42501" )
+      if ( e is PostgresException && ( (PostgresException)e ).SqlState == "42501" )
       {
         MessageBox.Show( e.Message + "\t\n\n" + Language.Translate( "PerhapsUseStandardUser" ) + "\t", Language.Translate( "DatabaseError" ), MessageBoxButtons.OK, MessageBoxIcon.Hand );
         return;

@@ -115,12 +115,27 @@ namespace PELMENIA
             }
         }
 
+        /// <summary>
+        /// Ends when Disconnect closes the notification connection.
+        /// </summary>
+        private void WaitNotifications()
+        {
+            try
+            {
+                while (true)
+                    _dbNotifyConn.Wait();
+            }
+            catch (Exception)
+            {
+            }
+        }
+
         public void SetAuthData(string host, int port, string userName, string password)
         {
             // задать параметры соединения с БД
             _dbConnStringBuilder.Host = host;
             _dbConnStringBuilder.Port = port;
-            _dbConnStringBuilder.UserName = userName;
+            _dbConnStringBuilder.Username = userName;
             _dbConnStringBuilder.Password = password;
         }
 
@@ -139,9 +154,6 @@ namespace PELMENIA
             // Pooling is off so that closing really ends the session; the notification connection
             // relies on its own live session to keep its listen subscription.
             _dbConnStringBuilder.Pooling = false;
-            // The main connection is built with synchronous notification off; the flag is then
-            // turned on only for the notification connection string below.
-            _dbConnStringBuilder.SyncNotification = false;
 
             // установить соединение с БД
             _dbConn.ConnectionString = _dbConnStringBuilder.ConnectionString;
@@ -149,9 +161,6 @@ namespace PELMENIA
             // если нотификации включены - создать соединение для нотификаций
             if (_notifyEnabled)
             {
-                // The builder is shared, so this setting also stays in the builder for any later
-                // Connect call.
-                _dbConnStringBuilder.SyncNotification = true;
                 _dbNotifyConn.ConnectionString = _dbConnStringBuilder.ConnectionString;
                 // Each call to Connect adds the handler again, so repeated connects raise several
                 // signals per server notification; the auto-reset event folds them into one
@@ -183,6 +192,9 @@ namespace PELMENIA
                 // создать и выполнить sql-команду для подписки на нотификации (с именем N)
                 using (var command = new NpgsqlCommand(string.Format("listen N{0};", md5), _dbNotifyConn))
                     command.ExecuteNonQuery();
+
+                // Npgsql raises Notification only while a thread waits on the idle connection
+                new Thread(WaitNotifications) { IsBackground = true }.Start();
             }
         }
 
