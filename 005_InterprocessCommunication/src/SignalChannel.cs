@@ -28,6 +28,56 @@ namespace InterprocessCommunication
             m_signal_gps_data = new signal_gps_data();
         }
 
+        public unsafe bool exist()
+        {
+            void* signal_event = NativeMethodsModule.OpenEvent(NativeMethodsModule.SYNCHRONIZE, false, m_signal_event_name);
+            if (signal_event == null)
+                return false;
+            NativeMethodsModule.CloseHandle(signal_event);
+            return true;
+        }
+
+        // With a callback this end creates the global objects and listens; without one it opens
+        // those of the running instance to send to it.
+        public unsafe void open(ipc_signal_callback signal_callback)
+        {
+            if (signal_callback != null)
+            {
+                m_signal_event = NativeMethodsModule.CreateEvent(null, false, false, m_signal_event_name);
+                m_free_event = NativeMethodsModule.CreateEvent(null, false, false, m_free_event_name);
+                m_file_mapping = NativeMethodsModule.CreateFileMapping((void*)-1, null, NativeMethodsModule.PAGE_READWRITE, 0, (uint)sizeof(shared_memory_block_t), m_file_mapping_name);
+            }
+            else
+            {
+                m_signal_event = NativeMethodsModule.OpenEvent(NativeMethodsModule.EVENT_ALL_ACCESS, false, m_signal_event_name);
+                // Wait access only: Release on this end cannot set the free event of the creator.
+                m_free_event = NativeMethodsModule.OpenEvent(NativeMethodsModule.SYNCHRONIZE, false, m_free_event_name);
+                m_file_mapping = NativeMethodsModule.OpenFileMapping(NativeMethodsModule.FILE_MAP_ALL_ACCESS, false, m_file_mapping_name);
+            }
+
+            if (m_file_mapping != null)
+                m_shared_memory_block_ptr = (shared_memory_block_t*)NativeMethodsModule.MapViewOfFile(m_file_mapping, NativeMethodsModule.FILE_MAP_ALL_ACCESS, 0, 0, UIntPtr.Zero);
+            if ((m_signal_event == null) || (m_free_event == null) || (m_shared_memory_block_ptr == null))
+            {
+                Release();
+                throw new Exception("Невозможно открыть глобальные объекты");
+            }
+
+            if (signal_callback != null)
+            {
+                m_signal_callback = signal_callback;
+                m_signal_thread = new Thread(signal_thread_proc);
+                m_signal_thread.IsBackground = true;
+                m_signal_thread.Start();
+            }
+        }
+
+        // The creator sets the free event in Release.
+        public unsafe bool wait_free(int milliseconds)
+        {
+            return NativeMethodsModule.WaitForSingleObject(m_free_event, (uint)milliseconds) == NativeMethodsModule.WAIT_OBJECT_0;
+        }
+
         public unsafe void send_signal(uint signal, signal_gps_data gps_data)
         {
             // Sending needs both the event and the view; otherwise it throws.
