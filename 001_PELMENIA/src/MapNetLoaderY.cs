@@ -82,7 +82,9 @@ namespace PELMENIA
             {
                 try
                 {
-                    image = new Bitmap(stream);
+                    // Image.FromStream, not new Bitmap(stream): under Mono the latter takes a network
+                    // stream that holds no image and fails only later, when the image is used.
+                    image = Image.FromStream(stream);
                 }
                 catch (Exception exception)
                 {
