@@ -213,8 +213,7 @@ BOOL WritePrivateProfileString(const char *section, const char *key, const char 
     }
     else if (value != NULL)
     {
-        int blank = len > 0 && end[-1] != '\n';
-        m = asprintf(&middle, "%s%s[%s]\r\n%s=%s\r\n", blank ? "\r\n" : "", len > 0 ? "\r\n" : "", section, key, value);
+        m = asprintf(&middle, "%s[%s]\r\n%s=%s\r\n", len > 0 && end[-1] != '\n' ? "\r\n" : "", section, key, value);
     }
 
     BOOL ok = 1;
