@@ -50,14 +50,18 @@ namespace PELMENIA
     {
       // The main form stays disabled through the whole scan. GenerateReport re-enables it in a
       // finally block if an exception escapes.
-      Program.MF.Enabled = false;
+      if (Program.MF != null)
+        Program.MF.Enabled = false;
       Application.DoEvents();
-      Program.MF.Map.WaitMapLoading();
+      if (Program.MF != null)
+        Program.MF.Map.WaitMapLoading();
 
       // Three passes each step once per visited index. Passes that jump ahead with i = j step
       // fewer times than this maximum.
-      Program.MF.TSProgressBarSetRange(0, track.Count * 3);
-      Program.MF.TSProgressBarShow(true, Language.Translate("PreparationOfTheReport"));
+      if (Program.MF != null)
+        Program.MF.TSProgressBarSetRange(0, track.Count * 3);
+      if (Program.MF != null)
+        Program.MF.TSProgressBarShow(true, Language.Translate("PreparationOfTheReport"));
 
       List<reportAttentionRecord> points_of_interest = new List<reportAttentionRecord>();
 
@@ -68,7 +72,8 @@ namespace PELMENIA
       for (int i = 0; i < track.Count; i++)
       {
         gps_data_frame curr_pt = track[i];
-        Program.MF.TSProgressBarStep();
+        if (Program.MF != null)
+          Program.MF.TSProgressBarStep();
 
         if (curr_pt.is_visible_point() == false)
           continue;
@@ -106,7 +111,8 @@ namespace PELMENIA
       for (int i = 0; i < track.Count; i++)
       {
         gps_data_frame curr_pt = track[i];
-        Program.MF.TSProgressBarStep();
+        if (Program.MF != null)
+          Program.MF.TSProgressBarStep();
         // An outage starts at a frame with a valid time but no coordinates.
         if (curr_pt.is_time_correct() == false || curr_pt.is_visible_point() == true)
           continue;
@@ -152,7 +158,8 @@ namespace PELMENIA
       for (int i = 0; i < track.Count; i++)
       {
         gps_data_frame coord = track[i];
-        Program.MF.TSProgressBarStep();
+        if (Program.MF != null)
+          Program.MF.TSProgressBarStep();
         if (coord.is_time_correct())
           last_time_correct = coord;
 
@@ -213,8 +220,10 @@ namespace PELMENIA
       points_of_interest.Insert(0, new reportAttentionRecord(track[0], 0, Language.Translate("TheRouteStarts")));
       points_of_interest.Add(new reportAttentionRecord(track[last_pos], last_pos, Language.Translate("EndOfRoute")));
 
-      Program.MF.TSProgressBarShow(false, null);
-      Program.MF.Enabled = true;
+      if (Program.MF != null)
+        Program.MF.TSProgressBarShow(false, null);
+      if (Program.MF != null)
+        Program.MF.Enabled = true;
 
       return points_of_interest;
     }
@@ -819,6 +828,9 @@ namespace PELMENIA
 
     private static void ProcessZones(List<reportAttentionRecord> pointsOfInterest, List<gps_data_frame> track)
     {
+      // Zones are loaded by the main window only.
+      if (Program.MF == null)
+        return;
       // Each visible frame is paired with the next visible frame. A crossing is reported at that
       // second frame and at its index.
       for (int i = 1; i < track.Count; i++)

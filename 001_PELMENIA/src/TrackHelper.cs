@@ -145,6 +145,9 @@ namespace PELMENIA
             m_track_begin_time = begin_time;
             m_track_end_time = end_time;
 
+            // Without the main window (COM automation) only the frames and the device are kept.
+            if (Program.MF == null)
+                return;
             if (track == null || track.Count == 0)
             {
                 ResetTrack();
@@ -287,7 +290,8 @@ namespace PELMENIA
         public static void ResetSelectedPoints() 
         {
             ResetSelectedPoints(true);
-            Program.MF.ClearTitleSelectedPoint();
+            if (Program.MF != null)
+                Program.MF.ClearTitleSelectedPoint();
         }
 
         //---------------------------------------------------------------
@@ -304,6 +308,8 @@ namespace PELMENIA
             if (m_ipc_selected_point.gps_data != null)
                 m_ipc_selected_point.gps_data = null;
 
+            if (Program.MF == null)
+                return;
             Program.MF.SelectedPointListViewClear();
             Program.MF.TSEnablePrevNextPointButtons(false);
             if (redrawMap)

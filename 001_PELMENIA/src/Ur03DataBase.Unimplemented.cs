@@ -247,7 +247,8 @@ namespace PELMENIA
         {
             incorrectPoints = 0;
 
-            Program.MF.setTopMessageLabelText(Language.Translate("WaitLoadingRoute"), true);
+            if (Program.MF != null)
+                Program.MF.setTopMessageLabelText(Language.Translate("WaitLoadingRoute"), true);
 
             uint beginTime = ur_time.UTCDateTimeToURTime(beginTimeLoc.ToUniversalTime());
             uint endTime = ur_time.UTCDateTimeToURTime(endTimeLoc.ToUniversalTime());

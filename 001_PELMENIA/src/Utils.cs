@@ -196,7 +196,7 @@ namespace PELMENIA
             double lats = 0.0;
             double lons = 0.0;
 
-            switch (Program.MF.CoordFormat)
+            switch (Program.MF != null ? Program.MF.CoordFormat : Headers.INIFile.ReadInt("coord_fmt", 2))
             {
                 case 0:
                     return string.Format(CultureInfo.InvariantCulture, "{0} {1:f6}°{4}{2} {3:f6}°", nsh, lat, ewh, lon,
