@@ -5,15 +5,15 @@ namespace ComExample
 {
     /// <summary>
     /// Uses ZalteDorCOM as another program would: ComExample [imei [start end]].
-    /// The defaults are a UR-03 device of the database stand-in and its fixed day.
+    /// The defaults are a UR-03 device of the database stand-in (stubs/gpsd) and its fixed day (UTC).
     /// </summary>
     class Program
     {
         static int Main(string[] args)
         {
             string imei = args.Length > 0 ? args[0] : "356938035643809";
-            string start = args.Length > 2 ? args[1] : "2026-12-01 00:00:00";
-            string end = args.Length > 2 ? args[2] : "2026-12-01 23:59:59";
+            string start = args.Length > 2 ? args[1] : "2026-12-01T00:00:00Z";
+            string end = args.Length > 2 ? args[2] : "2026-12-01T23:59:59Z";
 
             ZalteDorCOM com = new ZalteDorCOM();
             if (!com.AutoConnect())

@@ -171,8 +171,7 @@ namespace PELMENIA
                 track = m_track;
                 return true;
             }
-            // On every failure path below, track is null and the cached track from the last
-            // success stays unchanged.
+            // On every failure path below, track is null.
             track = null;
 
             UInt32 realize_position = 0;
@@ -209,10 +208,11 @@ namespace PELMENIA
             if (track == null || track.gps_frames.Count < 2)
             {
                 m_lastError = "little data";
+                m_imei = String.Empty;
                 return false;
             }
-            // The cache fields are set only after a usable track, so a failed request never
-            // replaces a good cache entry.
+            // The cache fields are set only after a usable track. The cached track is TrackHelper's,
+            // which a failed load above has replaced, so that failure also drops the cache entry.
             m_imei = imei;
             m_startDateTime = startDateTime;
             m_endDateTime = endDateTime;
