@@ -8,7 +8,9 @@ using PELMENIA;
 using Xunit;
 
 // COM automation API (job 27): ZalteDorCOM over IxreDor, without a main window, against the
-// database stand-in stubs/gpsd (start.sh) and its fixed day.
+// database stand-in stubs/gpsd (start.sh) and its fixed day. TrackHelper holds one track per
+// process, so the tests that set it share a collection.
+[Collection("TrackHelper")]
 public class ComTests
 {
     const string Imei = "356938035643809", Start = "2026-12-01T00:00:00Z", End = "2026-12-01T23:59:59Z";
@@ -16,11 +18,14 @@ public class ComTests
     [Fact]
     public void DistanceAndFuelOfAFedPeriodAreThoseOfReportUtil()
     {
+        var mf = typeof(MainForm).Assembly.GetType("PELMENIA.Program").GetField("MF");
+        object window = mf.GetValue(null);
         var s = OptForm.Settings;
         string server = s.DbServer, user = s.DbUser, password = s.DbPassword;
         int port = s.DbPort;
         try
         {
+            mf.SetValue(null, null);
             s.DbServer = "127.0.0.1";
             s.DbPort = int.Parse(Environment.GetEnvironmentVariable("PGPORT") ?? "55432");
             s.DbUser = "postgres";
@@ -74,6 +79,7 @@ public class ComTests
         }
         finally
         {
+            mf.SetValue(null, window);
             s.DbServer = server;
             s.DbPort = port;
             s.DbUser = user;
