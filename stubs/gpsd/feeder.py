@@ -34,26 +34,26 @@ PLAN = [('park', 'A', 10), ('drive', 'AB', 0), ('park', 'B', 30), ('drive', 'BC'
 # fuel sensor calibration: (fuel_level in UR units, millilitres)
 CALIBRATION = [(800, 0), (16000, 18000), (32000, 39000), (48000, 60000), (60000, 75000)]
 
+TEST_USER, TEST_PASS = 'tester', 'tester'      # multi-user account with the assigned devices
+ADMIN_USER, ADMIN_PASS = 'manager', 'manager'  # multi-user account with the admin privilege
 # UR-02: id, name, description, status, settings, fuel per 100 km, track variant (None = no track), recent
 UR02 = [(1, 'Truck UR02-1', 'Depot truck', 2, '30;0;0', 12.5, 0, True),
         (2, 'Tractor UR02-2', 'Field tractor', 1, '60;1;0', 20.0, 1, True),
         (5, 'Spare UR02-5', '', 0, '60;0;1', None, None, False)]
 # UR-03: imei, name, description, reinit, online, auth warning, user config, device config, firmware,
-# fuel per 100 km, track variant, recent, alarm, assigned to the test user
+# fuel per 100 km, track variant, recent, alarm, multi-user accounts it is assigned to
 UR03 = [('356938035643809', 'Van 1 (real time)', 'Delivery van', 0, 1, '', '30;0;0;0;+79001112233;',
-         '30;0;0;0;+79001112233;', '3.2.1', 11.0, 0, True, False, True),
+         '30;0;0;0;+79001112233;', '3.2.1', 11.0, 0, True, False, (TEST_USER, ADMIN_USER)),
         ('356938035643817', 'Truck 2 (alarm)', 'Long haul', 0, 1, '', '60;10;0;2;+79001112233;',
-         '60;10;0;2;+79001112233;', '3.2.1', 30.0, 1, True, True, True),
+         '60;10;0;2;+79001112233;', '3.2.1', 30.0, 1, True, True, (TEST_USER,)),
         ('356938035643825', 'Car 3', 'Pool car', 0, 0, '', '60;10;0;0;;', '60;10;0;0;;', '3.1.0',
-         8.5, 2, False, False, True),
+         8.5, 2, False, False, (TEST_USER,)),
         ('356938035643833', 'Car 4 (reinit)', '', 1, 0, 'Unknown SIM card', '60;15;0;0;;', '60;10;0;0;;',
-         '', None, None, False, False, True),
+         '', None, None, False, False, (TEST_USER,)),
         ('356938035643841', 'Spare 5', 'Not assigned', 0, 0, '', '60;10;0;0;;', '60;10;0;0;;', '3.1.0',
-         None, 3, False, False, False)]
+         None, 3, False, False, ())]
 REALTIME_IMEI = UR03[0][0]
 CALIBRATED = (UR03[0][0], UR03[1][0])          # UR-03 devices with a fuel calibration table (and UR-02 id 1)
-TEST_USER, TEST_PASS = 'tester', 'tester'      # multi-user account with the assigned devices
-ADMIN_USER, ADMIN_PASS = 'manager', 'manager'  # multi-user account with the admin privilege
 
 
 def ur_time(dt):
@@ -270,7 +270,8 @@ def sql03_v2():
         out.append('SELECT db_mgr_set_user_password(%s, %s);' % (q(user), q(pw)))
         out.append('SELECT db_mgr_set_admin_pri(%s, %s);' % (q(user), 'true' if admin else 'false'))
     for d in UR03:
-        out.append('SELECT db_mgr_add_device_to_user(%s, %s);' % (q(TEST_USER if d[13] else ADMIN_USER), q(d[0])))
+        for user in d[13]:
+            out.append('SELECT db_mgr_add_device_to_user(%s, %s);' % (q(user), q(d[0])))
     return '\n'.join(out)
 
 
@@ -283,7 +284,7 @@ def psql_cmd(args, db):
 
 
 def run_sql(args, db, sql):
-    env = dict(os.environ, PGPASSWORD=args.password)
+    env = dict(os.environ, PGPASSWORD=args.password, PGOPTIONS='-c client_min_messages=warning')
     subprocess.run(psql_cmd(args, db), input=sql.encode(), env=env, check=True, stdout=subprocess.DEVNULL)
 
 
@@ -372,6 +373,7 @@ def write_ini(args):
         lines += ['[common_settings]']
         start, end = len(lines) - 1, len(lines)
     body = lines[start + 1:end]
+    gap = bool(body) and not body[-1].strip() and end < len(lines)
     for k, v in keys.items():
         for j, line in enumerate(body):
             if '=' in line and line.split('=', 1)[0].strip().lower() == k:
@@ -381,7 +383,7 @@ def write_ini(args):
             while body and not body[-1].strip():
                 body.pop()
             body.append('%s=%s' % (k, v))
-    lines[start + 1:end] = body
+    lines[start + 1:end] = body + [''] * (gap and bool(body[-1].strip()))
     with open(path, 'w', encoding='utf-8', errors='surrogateescape') as f:
         f.write('\n'.join(lines) + '\n')
     print('ini: %s' % path)
