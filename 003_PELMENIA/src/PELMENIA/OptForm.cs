@@ -77,7 +77,7 @@ namespace PELMENIA
         private OptForm(OptionTabIndex tabIndex)
         {
             Text = Language.Translate("Options");
-            ClientSize = new Size(500, 440);
+            ClientSize = new Size(500, 420);
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = MinimizeBox = ShowInTaskbar = false;
             StartPosition = FormStartPosition.CenterParent;
@@ -130,9 +130,9 @@ namespace PELMENIA
             _reportGprs = AddCheck("ReportShowGPRSStatus", Settings.ReportShowGPRSStatus);
 
             AddPage("General");
-            string culture = Settings.LanguageInterface.Name;
-            object[] cultures = new[] { culture }.Concat(CultureInfo.GetCultures(CultureTypes.SpecificCultures).Select(c => c.Name).OrderBy(n => n)).Distinct().ToArray<object>();
+            object[] cultures = new[] { Settings.LanguageInterface }.Concat(CultureInfo.GetCultures(CultureTypes.SpecificCultures).OrderBy(c => c.DisplayName)).Distinct().ToArray<object>();
             _language = AddCombo("LanguageInterface", cultures, 0);
+            _language.DisplayMember = "DisplayName";
             _alarmSound = AddCheck("PlayAlarmSound", Settings.IsPlayAlarmSound);
             _systemSpeaker = AddCheck("UseSystemSpeakerForAlarm", Settings.IsUseSystemSpeakerForAlarm);
 
@@ -190,7 +190,7 @@ namespace PELMENIA
             Settings.ReportShowGPRSStatus = _reportGprs.Checked;
 
             // The culture is applied at the next start (Program.Main).
-            Settings.LanguageInterface = CultureInfo.GetCultureInfo((string)_language.SelectedItem);
+            Settings.LanguageInterface = (CultureInfo)_language.SelectedItem;
             Settings.IsPlayAlarmSound = _alarmSound.Checked;
             Settings.IsUseSystemSpeakerForAlarm = _systemSpeaker.Checked;
 
@@ -208,8 +208,8 @@ namespace PELMENIA
 
         private void AddPage(string key)
         {
-            _page = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, AutoScroll = true, Padding = new Padding(8) };
-            TabPage page = new TabPage(Language.Translate(key));
+            _page = new TableLayoutPanel { Dock = DockStyle.Top, AutoSize = true, ColumnCount = 2, Padding = new Padding(8) };
+            TabPage page = new TabPage(Language.Translate(key)) { AutoScroll = true };
             page.Controls.Add(_page);
             _tabs.TabPages.Add(page);
         }
