@@ -522,7 +522,7 @@ namespace PELMENIA
 
 			int maxWidth = this.Width - okno;
 
-			SelectedPointInfo.Width = width < maxWidth ? width : maxWidth;
+			SelectedPointInfo.Control.Width = width < maxWidth ? width : maxWidth;
 		}
 
 		/// <summary>
