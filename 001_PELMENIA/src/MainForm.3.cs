@@ -662,15 +662,15 @@ namespace PELMENIA
 
 		private void PELMENIATrackTime_KeyPress(object sender, KeyPressEventArgs e)
 		{
-			// Enter (character 13) in a time picker reloads the track for the active tab. Tab 0 is
-			// UR02 and tab 1 is UR03; other tabs only swallow the key.
+			// Enter (character 13) in a time picker reloads the track for the active tab, UR02 or
+			// UR03; other tabs only swallow the key.
 			if (e.KeyChar == 13)
 			{
-				if (MainTabControl.SelectedIndex == 0)
+				if (MainTabControl.SelectedTab == PELMENIA02TabPage)
 				{
 					UR02ShowTrackMenuItem_Click(null, null);
 				}
-                else if (MainTabControl.SelectedIndex == 1)
+                else if (MainTabControl.SelectedTab == PELMENIA03TabPage)
                 {
                     UR03ShowTrackMenuItem_Click(null, null);
                 }
@@ -770,8 +770,7 @@ namespace PELMENIA
             if (ViewDevicesUR02.Checked)
             {
                 // The UR02 page is inserted at index 0 and only if it is missing, so toggling
-                // never duplicates it. This position is why tab index 0 means UR02 in the Enter
-                // key handler.
+                // never duplicates it.
                 if (!MainTabControl.TabPages.Contains(PELMENIA02TabPage))
                 {
                     MainTabControl.TabPages.Insert(0, PELMENIA02TabPage);
