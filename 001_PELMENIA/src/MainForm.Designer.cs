@@ -2114,7 +2114,7 @@ namespace PELMENIA
             this.SelectedPointInfo.Leave += new System.EventHandler(this.SelectedPointInfo_Leave);
             this.SelectedPointInfo.KeyDown += new System.Windows.Forms.KeyEventHandler(this.SelectedPointInfo_KeyDown);
             this.SelectedPointInfo.Paint += new System.Windows.Forms.PaintEventHandler(this.SelectedPointInfo_Paint);
-            this.SelectedPointInfo.DoubleClick += new System.EventHandler(this.SelectedPointInfo_DoubleClick);
+            this.SelectedPointInfo.TextBox.DoubleClick += new System.EventHandler(this.SelectedPointInfo_DoubleClick);
             // 
             // ur02Multilist
             // 
