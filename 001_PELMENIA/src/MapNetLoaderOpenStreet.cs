@@ -81,7 +81,7 @@ namespace PELMENIA
             {
                 try
                 {
-                    image = new Bitmap(stream);
+                    image = Image.FromStream(stream);
                 }
                 catch (Exception exception)
                 {
