@@ -315,7 +315,7 @@ namespace PELMENIA.DbMgr
 		{
 			// Information lines get a null Tag. Copying and AfterSelect recognise them by that
 			// null Tag under a device node.
-			deviceNode.Nodes.Add(Language.Translate("Status") + (device.Online ? Language.Translate("Connected") : Language.Translate("Autonomy"))).Tag = null;
+			deviceNode.Nodes.Add(Language.Translate("Status") + ": " + (device.Online ? Language.Translate("Connected") : Language.Translate("Autonomy"))).Tag = null;
 			deviceNode.Nodes.Add(string.Format("IMEI: {0}", device.Imei)).Tag = null;
 			// Zero ticks is default(DateTime), and no activity line is added for it.
 			if (device.LastOnlineTimeUTC.Ticks != 0)
@@ -699,9 +699,9 @@ namespace PELMENIA.DbMgr
 
 			// узел, на который брошен элемент списка
 			// (то есть подтверждение Drag&Drop)
-			TreeNode node = treeView.SelectedNode;
+			TreeNode node = treeView.GetNodeAt(treeView.PointToClient(new System.Drawing.Point(e.X, e.Y)));
 
-			// выделенный узел не найден - выход
+			// узел под курсором не найден - выход
 			if (node == null)
 				return;
 
