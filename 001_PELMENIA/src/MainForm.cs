@@ -874,13 +874,10 @@ namespace PELMENIA
                 WinAPI.user32.POINT pt;
 
                 Point mouse_pos = new Point();
-                // LParam of a wheel message holds screen coordinates: the low 16 bits are X and
-                // the high 16 bits are Y. Masking with 0xffff drops the sign, so a negative X on a
-                // monitor left of the primary one becomes a large positive value.
-                mouse_pos.X = pt.X = (int)m.LParam & 0xffff;
-                // The mask keeps the high word and the arithmetic shift by 16 moves it down,
-                // keeping its sign. For example, 0x00C80190 gives X = 400 and Y = 200.
-                mouse_pos.Y = pt.Y = ((int)m.LParam & unchecked((int)0xffff0000)) >> 16;
+                // The cursor's screen position: under Mono a wheel message's LParam holds
+                // coordinates relative to the window under the cursor, not screen coordinates.
+                mouse_pos.X = pt.X = MousePosition.X;
+                mouse_pos.Y = pt.Y = MousePosition.Y;
 
                 Point map_center = Map.GetMapWindowCenter();
 
