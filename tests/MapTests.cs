@@ -10,7 +10,8 @@ using PELMENIA;
 using Xunit;
 
 // Map tiles (job 10): each source's loader fetches its tile over HTTP through the program's user
-// proxy setting, here pointed at the tile server stand-in stubs/tiles/tileproxy.py.
+// proxy setting, here pointed at the tile server stand-in stubs/tiles/tileproxy.py; tiles are
+// cached on disk.
 public class MapTests
 {
     // The loaders gmap.cs creates for map_source 1 to 4.
@@ -39,6 +40,33 @@ public class MapTests
             foreach (IMapNetLoader loader in Loaders)
                 Assert.Throws<invalid_gfx_format_exception>(() => loader.GetMapBlockFromNetwork(new MercatorPoint(1, 2), 3));
         });
+    }
+
+    [Fact]
+    public void TileSavedToTheCacheIsFoundAndReadBack()
+    {
+        // The loading pool stores each fetched tile with SaveMapBlockBitmap; the map then finds it
+        // in MapsDir/<zoom>/<name>.png (so it is not fetched again) and draws it from there.
+        MapLoader cache = new MapLoader();
+        MercatorPoint block = new MercatorPoint(12345, 54321);
+        string maps = (string)typeof(MapLoader).Assembly.GetType("PELMENIA.Headers").GetProperty("MapsDir").GetValue(null);
+        string file = Path.Combine(maps, "17", cache.GetMapBlockNameFromBlockNum(block, 17) + ".png");
+        using (Bitmap tile = new Bitmap(256, 256))
+        {
+            tile.SetPixel(7, 9, Color.Red);
+            cache.SaveMapBlockBitmap(tile, block, 17);
+        }
+        try
+        {
+            Assert.True(File.Exists(file));
+            Assert.True(cache.MapBlockExistInCache(block, 17));
+            using (Bitmap read = cache.GetMapBlockBitmap(block, 17))
+                Assert.Equal(Color.Red.ToArgb(), read.GetPixel(7, 9).ToArgb());
+        }
+        finally
+        {
+            File.Delete(file);
+        }
     }
 
     static void WithTileProxy(string flags, Action body)
