@@ -696,7 +696,7 @@ namespace PELMENIA
             sd.CheckPathExists = true;
             sd.CheckFileExists = false;
             sd.DefaultExt = "zones";
-            sd.FileName = String.Format("zone_list_{0}", DateTime.Now.ToString("dd.MM.yyyy_HH.mm.ss"));
+            sd.FileName = String.Format("zone_list_{0}.zones", DateTime.Now.ToString("dd.MM.yyyy_HH.mm.ss"));
             sd.Filter = Language.Translate("FilesListOfZones") + " (*.zones)|*.zones";
             sd.FilterIndex = 1;
             sd.InitialDirectory = Headers.LastSaveOpenDir;
