@@ -829,7 +829,7 @@ namespace PELMENIA
     private static void ProcessZones(List<reportAttentionRecord> pointsOfInterest, List<gps_data_frame> track)
     {
       // Zones are loaded by the main window only.
-      if (Program.MF == null)
+      if (GlobalZoneHelper.zoneHelper == null)
         return;
       // Each visible frame is paired with the next visible frame. A crossing is reported at that
       // second frame and at its index.
