@@ -1,5 +1,5 @@
 -- Stand-in for the GPS server's database pelmenia03 (UR-03 devices, single-user mode): the tables
--- that server owns and fills, as the client reads them (see /work/shared/SCHEMA.md). Loaded by
+-- that server owns and fills, as the client reads them (see ../shared/SCHEMA.md). Loaded by
 -- start.sh into an empty database pelmenia03; the feeder (feeder.py) writes the rows.
 CREATE TABLE db_version (version varchar NOT NULL);
 INSERT INTO db_version VALUES ('1.0.0.0');

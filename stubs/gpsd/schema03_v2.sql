@@ -1,5 +1,5 @@
 -- Stand-in for the GPS server's database pelmenia03_v2 (UR-03 devices, multi-user mode and the
--- db-mgr mode). The client sees only the views and functions below (see /work/shared/SCHEMA.md);
+-- db-mgr mode). The client sees only the views and functions below (see ../shared/SCHEMA.md);
 -- the tables behind them are this stand-in's own. Loaded by start.sh into an empty database
 -- pelmenia03_v2 as the superuser; the feeder (feeder.py) writes devices, frames and assignments.
 --
