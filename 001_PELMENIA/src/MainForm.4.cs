@@ -522,6 +522,8 @@ namespace PELMENIA
 
 			int maxWidth = this.Width - okno;
 
+			// Setting an unchanged width lays the toolbar out and paints again, without end under Mono.
+			if (SelectedPointInfo.Width != (width < maxWidth ? width : maxWidth))
 			SelectedPointInfo.Width = width < maxWidth ? width : maxWidth;
 		}
 
