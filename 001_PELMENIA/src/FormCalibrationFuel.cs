@@ -120,8 +120,8 @@ namespace PELMENIA
         }
 
         /// <summary>
-        /// The caller's list is edited in place. Y is shown as whole and hundredths with a fixed
-        /// comma: for example, 12345 is shown as "12,34".
+        /// The caller's list is edited in place. Y is shown as whole and hundredths with the
+        /// culture's decimal separator (read back by BuildPoints): for example, 12345 is shown as "12.34".
         /// </summary>
         public FormCalibrationFuel(string caption, ref List<Point> points)
         {
@@ -132,7 +132,7 @@ namespace PELMENIA
 
             foreach (Point p in _points)
             {
-                pointsView.Rows.Add(FuelCalibrationBase.HwUrToHwSensor(p.X).ToString(), (p.Y / 1000).ToString() + "," + ((p.Y % 1000) / 10).ToString("00"));
+                pointsView.Rows.Add(FuelCalibrationBase.HwUrToHwSensor(p.X).ToString(), (p.Y / 1000).ToString() + Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator + ((p.Y % 1000) / 10).ToString("00"));
             }
 
             ResizeWidth();

@@ -17,9 +17,8 @@ namespace PELMENIA
             ur02device_data device = get_ur02selected_device_data();
             if (device == null) return;
             // The string from Translate is used as a format string with the ID appended.
-            // Placeholder {0} receives device_id and {1} receives device_name, so the value shown
-            // after "ID:" is the name.
-            DialogResult answer = MessageBox.Show(string.Format(Language.Translate("DoYouWantToRemoveDeviceUR02") + "ID: {1}\t", device.device_id, device.device_name), Language.Translate("DeletingDeviceUR02"), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
+            // Placeholder {0} receives device_id and {1} receives device_name.
+            DialogResult answer = MessageBox.Show(string.Format(Language.Translate("DoYouWantToRemoveDeviceUR02") + "ID: {0}\t", device.device_id, device.device_name), Language.Translate("DeletingDeviceUR02"), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
             if (answer != DialogResult.Yes) return;
             // A second confirmation is asked because deleting the device also deletes its saved
             // routes.
