@@ -124,7 +124,7 @@ BEGIN
   ELSE
     PERFORM gpsd_notify_device(NEW.imei);
   END IF;
-  RETURN NULL;
+  RETURN OLD;  -- NULL would cancel the BEFORE DELETE (the AFTER triggers ignore it)
 END $$;
 
 CREATE FUNCTION gpsd_user_devices_changed() RETURNS trigger
