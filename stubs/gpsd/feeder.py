@@ -3,7 +3,7 @@
 
 Writes sample UR-02 and UR-03 devices and their tracks into the databases pelmenia02, pelmenia03 and
 pelmenia03_v2 made by start.sh, the way the server fills them: frames packed as
-drarorio.gps_data_frame (48 bytes, /work/brief/LAYOUT.md), several frames per gps_data row. The SQL
+drarorio.gps_data_frame (48 bytes, the layout at the top of 004_drarorio/src/gps_data_frame.cs), several frames per gps_data row. The SQL
 is piped into psql (python3 stdlib only).
 
   feeder.py feed            replace the sample data (a fixed day 2026-12-01 and a drive ending now)
@@ -42,10 +42,10 @@ UR02 = [(1, 'Truck UR02-1', 'Depot truck', 2, '30;0;0', 12.5, 0, True),
         (5, 'Spare UR02-5', '', 0, '60;0;1', None, None, False)]
 # UR-03: imei, name, description, reinit, online, auth warning, user config, device config, firmware,
 # fuel per 100 km, track variant, recent, alarm, multi-user accounts it is assigned to
-UR03 = [('356938035643809', 'Van 1 (real time)', 'Delivery van', 0, 1, '', '30;0;0;0;+79001112233;',
-         '30;0;0;0;+79001112233;', '3.2.1', 11.0, 0, True, False, (TEST_USER, ADMIN_USER)),
-        ('356938035643817', 'Truck 2 (alarm)', 'Long haul', 0, 1, '', '60;10;0;2;+79001112233;',
-         '60;10;0;2;+79001112233;', '3.2.1', 30.0, 1, True, True, (TEST_USER,)),
+UR03 = [('356938035643809', 'Van 1 (real time)', 'Delivery van', 0, 1, '', '30;0;0;0;89001112233;',
+         '30;0;0;0;89001112233;', '3.2.1', 11.0, 0, True, False, (TEST_USER, ADMIN_USER)),
+        ('356938035643817', 'Truck 2 (alarm)', 'Long haul', 0, 1, '', '60;10;0;2;89001112233;',
+         '60;10;0;2;89001112233;', '3.2.1', 30.0, 1, True, True, (TEST_USER,)),
         ('356938035643825', 'Car 3', 'Pool car', 0, 0, '', '60;10;0;0;;', '60;10;0;0;;', '3.1.0',
          8.5, 2, False, False, (TEST_USER,)),
         ('356938035643833', 'Car 4 (reinit)', '', 1, 0, 'Unknown SIM card', '60;15;0;0;;', '60;10;0;0;;',
