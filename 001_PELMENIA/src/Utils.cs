@@ -589,8 +589,9 @@ namespace PELMENIA
         public MapLoader()
         {
             // Tiles are stored as MapsDir\<zoom as two digits>\<quadrant name>.png, for example
-            // zoom 5 gives folder "05".
-            m_cache_full_file_path_fmt_str = Headers.MapsDir + @"\{0:d2}\{1}.png";
+            // zoom 5 gives folder "05". Path.Combine gives the system's separator: the image
+            // library that saves and loads the tiles does not map backslashes under Mono.
+            m_cache_full_file_path_fmt_str = Path.Combine(Headers.MapsDir, "{0:d2}", "{1}.png");
         }
 
         public string GetMapBlockNameFromBlockNum(MercatorPoint mrc_bl_n, int zoom)
