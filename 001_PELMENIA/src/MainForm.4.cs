@@ -522,7 +522,9 @@ namespace PELMENIA
 
 			int maxWidth = this.Width - okno;
 
-			SelectedPointInfo.Control.Width = width < maxWidth ? width : maxWidth;
+			// Setting an unchanged width lays the toolbar out and paints again, without end under Mono.
+			if (SelectedPointInfo.Width != (width < maxWidth ? width : maxWidth))
+			SelectedPointInfo.Width = width < maxWidth ? width : maxWidth;
 		}
 
 		/// <summary>
