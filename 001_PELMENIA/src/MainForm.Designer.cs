@@ -1997,6 +1997,7 @@ namespace PELMENIA
             resources.GetString("trackPlayerSpeedComboBox.Items10"),
             resources.GetString("trackPlayerSpeedComboBox.Items11")});
             this.trackPlayerSpeedComboBox.Name = "trackPlayerSpeedComboBox";
+            this.trackPlayerSpeedComboBox.SelectedIndexChanged += new System.EventHandler(this.trackPlayerSpeedComboBox_SelectedIndexChanged);
             // 
             // toolStripSeparator4
             // 
