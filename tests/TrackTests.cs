@@ -36,7 +36,7 @@ public class TrackTests
         catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
     }
 
-    static object Click(MainForm form, string handler) { return On(form, handler, null, EventArgs.Empty); }
+    static void Click(MainForm form, string handler) { On(form, handler, null, EventArgs.Empty); }
     static string T(string key) { return (string)On(Exe.GetType("PELMENIA.Language"), "Translate", key); }
     static object Ur03Db() { return Exe.GetType("PELMENIA.Db").GetProperty("Ur03DataBase", Any).GetValue(null); }
 
@@ -145,11 +145,16 @@ public class TrackTests
         }
     }
 
+    static void Select(MainForm form, string imei)
+    {
+        var list = Get<Multilist>(form, "ur03Multilist");
+        list.SelectedIndex = Enumerable.Range(0, list.ItemsCount).First(i => ((MultilistItem)list.Items[i]).data is Ur03Device && ((Ur03Device)((MultilistItem)list.Items[i]).data).Imei.Value == imei);
+    }
+
     // Selects a UR03 device in the list and shows its track for the fixed day.
     static void ShowTrack(MainForm form, string imei)
     {
-        var list = Get<Multilist>(form, "ur03Multilist");
-        list.SelectedIndex = Enumerable.Range(0, list.ItemsCount).First(i => list.Items[i] is MultilistItem && ((MultilistItem)list.Items[i]).data is Ur03Device && ((Ur03Device)((MultilistItem)list.Items[i]).data).Imei.Value == imei);
+        Select(form, imei);
         Get<DateTimePicker>(form, "PELMENIA03TrackBeginTime").Value = Day;
         Get<DateTimePicker>(form, "PELMENIA03TrackEndTime").Value = Day.AddHours(23).AddMinutes(59);
         Click(form, "UR03ShowTrackMenuItem_Click");
@@ -360,12 +365,11 @@ public class TrackTests
         const string Insert = "INSERT INTO gps_data (device_imei, time_stamp, visible_points, gps_data) VALUES (@p0, @p1, 1, @p2)";
         try
         {
-            Sql("INSERT INTO devices (device_imei, device_name, user_device_config, device_config, online_status) VALUES (@p0, 'Live test', '60;0;0;0;;', '60;0;0;0;;', 1)", Imei);
+            Sql("DELETE FROM devices WHERE device_imei = @p0; DELETE FROM gps_data WHERE device_imei = @p0; INSERT INTO devices (device_imei, device_name, user_device_config, device_config, online_status) VALUES (@p0, 'Live test', '60;0;0;0;;', '60;0;0;0;;', 1)", Imei);
             Sql(Insert, Imei, (long)ur_time.UTCDateTimeToURTime(now), Frame(now, 55.70, 37.50));
             Window((form, map) =>
             {
-                var list = Get<Multilist>(form, "ur03Multilist");
-                list.SelectedIndex = Enumerable.Range(0, list.ItemsCount).First(i => ((MultilistItem)list.Items[i]).data is Ur03Device && ((Ur03Device)((MultilistItem)list.Items[i]).data).Imei.Value == Imei);
+                Select(form, Imei);
                 map.Zoom = 14;
                 On(form, "UR03ContextMenu_Opening", null, new CancelEventArgs());
                 var tracking = Get<ToolStripMenuItem>(form, "UR03TrackingModeMenuItem");
