@@ -2208,9 +2208,7 @@ namespace PELMENIA
             this.Name = "MainForm";
             this.Load += new System.EventHandler(this.MainForm_Load);
             this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.MainForm_KeyUp);
-            this.Move += new System.EventHandler(this.MainForm_Move_Resize);
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MainForm_FormClosing);
-            this.Resize += new System.EventHandler(this.MainForm_Move_Resize);
             this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.MainForm_KeyDown);
             this.VSplitContainer.Panel1.ResumeLayout(false);
             this.VSplitContainer.Panel2.ResumeLayout(false);
