@@ -255,7 +255,8 @@ namespace PELMENIA
                                 }
                             }
                         }
-                        catch (ThreadAbortException)
+                        // Mono hands an abort during a web request over wrapped in a WebException.
+                        catch (Exception e) when (e is ThreadAbortException || e.InnerException is ThreadAbortException)
                         {
                             TaskPoolClear();
                             return;
