@@ -2202,7 +2202,6 @@ namespace PELMENIA
             this.DoubleBuffered = true;
             this.Font = null;
             this.Icon = null;
-            this.IsMdiContainer = true;
             this.KeyPreview = true;
             this.MainMenuStrip = this.MainMenu;
             this.Name = "MainForm";
