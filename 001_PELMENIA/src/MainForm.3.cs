@@ -781,6 +781,7 @@ namespace PELMENIA
                 if (MainTabControl.TabPages.Contains(PELMENIA02TabPage))
                 {
                     MainTabControl.TabPages.Remove(PELMENIA02TabPage);
+                    MainTabControl.SelectedTab.Show(); // Mono leaves the page that takes the removed one's place hidden
                 }
             }
         }

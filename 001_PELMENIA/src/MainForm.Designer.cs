@@ -388,7 +388,7 @@ namespace PELMENIA
             this.TS4.AccessibleDescription = null;
             this.TS4.AccessibleName = null;
             resources.ApplyResources(this.TS4, "TS4");
-            this.TS4.BackColor = System.Drawing.Color.Transparent;
+            this.TS4.BackColor = System.Drawing.SystemColors.Control;
             this.TS4.BackgroundImage = null;
             this.TS4.CanOverflow = false;
             this.TS4.Font = null;
@@ -554,7 +554,7 @@ namespace PELMENIA
             this.TS1.AccessibleDescription = null;
             this.TS1.AccessibleName = null;
             resources.ApplyResources(this.TS1, "TS1");
-            this.TS1.BackColor = System.Drawing.Color.Transparent;
+            this.TS1.BackColor = System.Drawing.SystemColors.Control;
             this.TS1.BackgroundImage = null;
             this.TS1.CanOverflow = false;
             this.TS1.Font = null;
@@ -1997,6 +1997,7 @@ namespace PELMENIA
             resources.GetString("trackPlayerSpeedComboBox.Items10"),
             resources.GetString("trackPlayerSpeedComboBox.Items11")});
             this.trackPlayerSpeedComboBox.Name = "trackPlayerSpeedComboBox";
+            this.trackPlayerSpeedComboBox.SelectedIndexChanged += new System.EventHandler(this.trackPlayerSpeedComboBox_SelectedIndexChanged);
             // 
             // toolStripSeparator4
             // 

@@ -308,6 +308,7 @@ namespace PELMENIA
         private void MainFormEnable()
         {
             StartUpForm.ShowForm(false);
+            MainTabControl.SelectedTab.Show(); // Mono leaves the selected page hidden when the one before it was removed
             Enabled = true;
             TSActivate();
         }
