@@ -773,7 +773,9 @@ namespace PELMENIA
                 // key handler.
                 if (!MainTabControl.TabPages.Contains(PELMENIA02TabPage))
                 {
+                    TabPage selectedTab = MainTabControl.SelectedTab;
                     MainTabControl.TabPages.Insert(0, PELMENIA02TabPage);
+                    MainTabControl.SelectedTab = selectedTab; // Mono keeps the index selected, not the page
                 }
             }
             else
