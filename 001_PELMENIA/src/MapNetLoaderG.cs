@@ -11,30 +11,43 @@ namespace PELMENIA
 {
     //-----------------------------------------------------------------
     /// <summary>
-    /// Google maps over http (maps.google.com)
+    /// Google maps over http (maps.google.com). MapNetLoaderY and MapNetLoaderGHybrid are this
+    /// loader with their own addresses, mirrors, referer and timeout key.
     /// </summary>
     //-----------------------------------------------------------------
     public class MapNetLoaderG : IMapNetLoader
     {
         /// <summary>
-        /// Request timeout in milliseconds, read from the INI key g_request_timeout with 15000 (15
-        /// s) as the fallback.
+        /// Request timeout in milliseconds, read from the INI key _timeoutKey (g_request_timeout
+        /// here) with 15000 (15 s) as the fallback.
         /// </summary>
-        readonly int _requestTimeout = Headers.INIFile.ReadInt("g_request_timeout", 15000);
+        readonly int _requestTimeout;
+        readonly string _timeoutKey, _requestUrl, _layersVersion, _referer;
 
-		readonly char[] _serverPrefixArray = new char[]{'0', '1', '2', '3'};
+		readonly char[] _serverPrefixArray;
 		private int _serverPrefixIndex = 0;
 
-        /// <summary>
-        /// Placeholders: {0} mirror digit, {1} layer version, {2} tile x, {3} tile y, {4} zoom.
-        /// </summary>
-        const string _requestUrl  = "http://mt{0}.google.com/vt/lyrs={1}&hl=ru&x={2}&y={3}&z={4}"
-		 , _userAgent   = "Mozilla/5.0 (Windows; U; Windows NT 5.1; ru; rv:1.9.2.4) Gecko/20100611 Firefox/3.6.4 ( .NET CLR 3.5.30729; .NET4.0E)"
+        public MapNetLoaderG()
+            // Placeholders: {0} mirror digit, {1} layer version, {2} tile x, {3} tile y, {4} zoom.
+            : this("g_request_timeout", "0123", "http://mt{0}.google.com/vt/lyrs={1}&hl=ru&x={2}&y={3}&z={4}", Headers.MapLayersVersionG, "http://maps.google.ru/")
+        {
+        }
+
+        protected MapNetLoaderG(string timeoutKey, string serverPrefixes, string requestUrl, string layersVersion, string referer)
+        {
+            _timeoutKey = timeoutKey;
+            _requestTimeout = Headers.INIFile.ReadInt(timeoutKey, 15000);
+            _serverPrefixArray = serverPrefixes.ToCharArray();
+            _requestUrl = requestUrl;
+            _layersVersion = layersVersion;
+            _referer = referer;
+        }
+
+        const string _userAgent   = "Mozilla/5.0 (Windows; U; Windows NT 5.1; ru; rv:1.9.2.4) Gecko/20100611 Firefox/3.6.4 ( .NET CLR 3.5.30729; .NET4.0E)"
 	     , _gfxAccept   = "image/png,image/*;q=0.8,*/*;q=0.5"
 	     , _acceptLanguage  = "ru,en-us;q=0.7,en;q=0.3"
 	     , _acceptEncoding  = "gzip,deflate"				
 	     , _acceptCharset  = "windows-1251,utf-8;q=0.7,*;q=0.7"
-	     , _referer     = "http://maps.google.ru/"
 	    ;
 
         //-----------------------------------------------------------------
@@ -49,7 +62,7 @@ namespace PELMENIA
         void SaveSettings()
         //-----------------------------------------------------------------
         {
-            Headers.INIFile.WriteInt("g_request_timeout", _requestTimeout);
+            Headers.INIFile.WriteInt(_timeoutKey, _requestTimeout);
         }
 
         /// <summary>
@@ -61,9 +74,9 @@ namespace PELMENIA
         public Image GetMapBlockFromNetwork(MercatorPoint mercatorPoint, int zoom)
         //-----------------------------------------------------------------
         {
-			// Post-increment picks the mirror, then the index wraps, so successive calls use mt0 to
-			// mt3 in turn.
-			string url = string.Format(_requestUrl, _serverPrefixArray[_serverPrefixIndex++], Headers.MapLayersVersionG, mercatorPoint.x, mercatorPoint.y, zoom);
+			// Post-increment picks the mirror, then the index wraps, so successive calls use the
+			// mirrors in turn (mt0 to mt3 here).
+			string url = string.Format(_requestUrl, _serverPrefixArray[_serverPrefixIndex++], _layersVersion, mercatorPoint.x, mercatorPoint.y, zoom);
 
             if (_serverPrefixIndex == _serverPrefixArray.Length)
                  _serverPrefixIndex = 0;

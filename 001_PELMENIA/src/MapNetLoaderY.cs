@@ -1,137 +1,16 @@
-using System;
-using System.Windows.Forms;
-using System.Text;
-using System.IO;
-using System.Net;
-using System.Drawing;
-
-using drarorio;
-
 namespace PELMENIA
 {
     //-----------------------------------------------------------------
     /// <summary>
-    /// Yandex maps over http (maps.yandex.ru)
+    /// Yandex maps over http (maps.yandex.ru). The tile numbers come from MapUtil's ellipsoidal
+    /// formulas, which this source uses.
     /// </summary>
     //-----------------------------------------------------------------
-    public class MapNetLoaderY : IMapNetLoader
+    public class MapNetLoaderY : MapNetLoaderG
     {
-        /// <summary>
-        /// Request timeout in milliseconds, read from the INI key y_request_timeout with 15000 (15
-        /// s) as the fallback.
-        /// </summary>
-        readonly int _requestTimeout = Headers.INIFile.ReadInt("y_request_timeout", 15000);
-
-		readonly char[] _serverPrefixArray = new char[]{'1', '2', '3', '4'};
-		private int _serverPrefixIndex = 0;
-
-        /// <summary>
-        /// Placeholders: {0} mirror digit, {1} layer version, {2} tile x, {3} tile y, {4} zoom. The
-        /// tile numbers come from MapUtil's ellipsoidal formulas, which this source uses.
-        /// </summary>
-        const string _requestUrl  = "http://vec0{0}.maps.yandex.net/tiles?l=map&v={1}&x={2}&y={3}&z={4}"
-		 , _userAgent   = "Mozilla/5.0 (Windows; U; Windows NT 5.1; ru; rv:1.9.2.4) Gecko/20100611 Firefox/3.6.4 ( .NET CLR 3.5.30729; .NET4.0E)"
-	     , _gfxAccept   = "image/png,image/*;q=0.8,*/*;q=0.5"
-	     , _acceptLanguage  = "ru,en-us;q=0.7,en;q=0.3"
-	     , _acceptEncoding  = "gzip,deflate"				
-	     , _acceptCharset  = "windows-1251,utf-8;q=0.7,*;q=0.7"
-	     , _referer     = "http://maps.yandex.ru/"
-	    ;
-
-        //-----------------------------------------------------------------
-        ~MapNetLoaderY()
-        //-----------------------------------------------------------------
-        {
-            // Writes the timeout back to the INI file when the object is finalized.
-            SaveSettings();
-        }
-
-        //-----------------------------------------------------------------
-        void SaveSettings()
-        //-----------------------------------------------------------------
-        {
-            Headers.INIFile.WriteInt("y_request_timeout", _requestTimeout);
-        }
-
-        /// <summary>
-        /// Kept in a field so Abort can cancel the request started by the latest tile fetch.
-        /// </summary>
-        HttpWebRequest _request;
-
-        //-----------------------------------------------------------------
-        public Image GetMapBlockFromNetwork(MercatorPoint mercatorPoint, int zoom)
-        //-----------------------------------------------------------------
-        {
-			// Post-increment picks the mirror, then the index wraps, so successive calls use vec01
-			// to vec04 in turn.
-			string url = string.Format(_requestUrl, _serverPrefixArray[_serverPrefixIndex++], Headers.MapLayersVersionY, mercatorPoint.x, mercatorPoint.y, zoom);
-
-            if (_serverPrefixIndex == _serverPrefixArray.Length)
-                 _serverPrefixIndex = 0;
-
-            Image image = null;
-
-            _request = (HttpWebRequest)WebRequest.Create(url);
-
-            FillHttpWebRequest(_request, _gfxAccept);
-
-            // Timeouts and error statuses surface from GetResponse as exceptions and are not
-            // caught here.
-            using (HttpWebResponse response = (HttpWebResponse)_request.GetResponse())
-            using (Stream stream = response.GetResponseStream())
-            {
-                try
-                {
-                    // Image.FromStream, not new Bitmap(stream): under Mono the latter takes a network
-                    // stream that holds no image and fails only later, when the image is used.
-                    image = Image.FromStream(stream);
-                }
-                catch (Exception exception)
-                {
-                    // Decode failures are rethrown with the response type and length, keeping the
-                    // original as the inner exception.
-                    throw new invalid_gfx_format_exception(string.Format("{0} \"{1}\" (ContentLength: {2})\n", Language.Translate("UnableToConvertTheImageDataFrom"), response.ContentType, response.ContentLength), stream.ToString(), exception);
-                }
-            }
-
-            return image;
-        }
-
-        //-----------------------------------------------------------------
-        void FillHttpWebRequest(HttpWebRequest request, string accept)
-        //-----------------------------------------------------------------
-        {
-            request.Timeout = _requestTimeout;
-            // Requests go through the proxy set in the user's options.
-            request.Proxy = OptForm.Settings.WebProxy;
-
-            request.UserAgent       = _userAgent;
-            request.Accept              = accept;
-            request.Headers.Add("Accept-Language", _acceptLanguage);
-            request.Headers.Add("Accept-Encoding", _acceptEncoding);
-            request.Headers.Add("Accept-Charset", _acceptCharset);
-            request.KeepAlive       = true;
-            request.Referer     = _referer;
-        }
-
-
-        //-----------------------------------------------------------------
-        public void Abort()
-        //-----------------------------------------------------------------
-        {
-            // Does nothing until a first request exists.
-            if (_request != null)
-            {
-                SaveSettings();
-                _request.Abort();
-            }
-        }
-
-        //-----------------------------------------------------------------
-        public void OnMapChange(ref GMap.MapInfo mapInfo)
-        //-----------------------------------------------------------------
+        public MapNetLoaderY()
+            : base("y_request_timeout", "1234", "http://vec0{0}.maps.yandex.net/tiles?l=map&v={1}&x={2}&y={3}&z={4}", Headers.MapLayersVersionY, "http://maps.yandex.ru/")
         {
         }
-
     }
 }
