@@ -772,7 +772,9 @@ namespace PELMENIA
                 // never duplicates it.
                 if (!MainTabControl.TabPages.Contains(PELMENIA02TabPage))
                 {
+                    TabPage selectedTab = MainTabControl.SelectedTab;
                     MainTabControl.TabPages.Insert(0, PELMENIA02TabPage);
+                    MainTabControl.SelectedTab = selectedTab; // Mono keeps the index selected, not the page
                 }
             }
             else
@@ -780,6 +782,7 @@ namespace PELMENIA
                 if (MainTabControl.TabPages.Contains(PELMENIA02TabPage))
                 {
                     MainTabControl.TabPages.Remove(PELMENIA02TabPage);
+                    MainTabControl.SelectedTab.Show(); // Mono leaves the page that takes the removed one's place hidden
                 }
             }
         }

@@ -388,7 +388,7 @@ namespace PELMENIA
             this.TS4.AccessibleDescription = null;
             this.TS4.AccessibleName = null;
             resources.ApplyResources(this.TS4, "TS4");
-            this.TS4.BackColor = System.Drawing.Color.Transparent;
+            this.TS4.BackColor = System.Drawing.SystemColors.Control;
             this.TS4.BackgroundImage = null;
             this.TS4.CanOverflow = false;
             this.TS4.Font = null;
@@ -554,7 +554,7 @@ namespace PELMENIA
             this.TS1.AccessibleDescription = null;
             this.TS1.AccessibleName = null;
             resources.ApplyResources(this.TS1, "TS1");
-            this.TS1.BackColor = System.Drawing.Color.Transparent;
+            this.TS1.BackColor = System.Drawing.SystemColors.Control;
             this.TS1.BackgroundImage = null;
             this.TS1.CanOverflow = false;
             this.TS1.Font = null;
@@ -2203,15 +2203,12 @@ namespace PELMENIA
             this.DoubleBuffered = true;
             this.Font = null;
             this.Icon = null;
-            this.IsMdiContainer = true;
             this.KeyPreview = true;
             this.MainMenuStrip = this.MainMenu;
             this.Name = "MainForm";
             this.Load += new System.EventHandler(this.MainForm_Load);
             this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.MainForm_KeyUp);
-            this.Move += new System.EventHandler(this.MainForm_Move_Resize);
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MainForm_FormClosing);
-            this.Resize += new System.EventHandler(this.MainForm_Move_Resize);
             this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.MainForm_KeyDown);
             this.VSplitContainer.Panel1.ResumeLayout(false);
             this.VSplitContainer.Panel2.ResumeLayout(false);
