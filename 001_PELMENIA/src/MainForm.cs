@@ -111,11 +111,6 @@ namespace PELMENIA
                     break;
             }
 
-            // A missing key gives -1, which fails the range check in set_splitter_distance, so the
-            // designer distance is kept.
-            set_splitter_distance(VSplitContainer, Headers.INIFile.ReadInt("v_splitter_distance", -1));
-            set_splitter_distance(HSplitContainer, Headers.INIFile.ReadInt("h_splitter_distance", -1));
-
             int ZOOM;
 
             ZOOM = Headers.INIFile.ReadInt("map_zoom", 0);
@@ -243,6 +238,12 @@ namespace PELMENIA
                 Location = new Point(_windowState.x, _windowState.y);
                 Size = new Size(_windowState.width, _windowState.height);
             }
+
+            // A missing key gives -1, which fails the range check in set_splitter_distance, so the
+            // designer distance is kept. Restored once the window has its saved size: the fixed
+            // parameter panel would otherwise keep the width left at the designer size.
+            set_splitter_distance(VSplitContainer, Headers.INIFile.ReadInt("v_splitter_distance", -1));
+            set_splitter_distance(HSplitContainer, Headers.INIFile.ReadInt("h_splitter_distance", -1));
 
             // The move and resize handlers are attached after the saved bounds are applied, so
             // restoring them does not overwrite _windowState with intermediate values.
