@@ -15,8 +15,11 @@ public class ComTests
 {
     const string Imei = "356938035643809", Start = "2026-12-01T00:00:00Z", End = "2026-12-01T23:59:59Z";
 
-    [Fact]
-    public void DistanceAndFuelOfAFedPeriodAreThoseOfReportUtil()
+    /// <summary>
+    /// Runs body with a connected ZalteDorCOM as a COM client has it: no main window, the settings
+    /// pointed at the stand-in; both are put back afterwards.
+    /// </summary>
+    internal static void WithComOnStandIn(Action<IZalteDorCOM> body)
     {
         var mf = typeof(MainForm).Assembly.GetType("PELMENIA.Program").GetField("MF");
         object window = mf.GetValue(null);
@@ -34,6 +37,24 @@ public class ComTests
             // A COM client sees only IZalteDorCOM (and the test needs no System.EnterpriseServices reference).
             var com = (IZalteDorCOM)Activator.CreateInstance(typeof(ZalteDorCOM));
             Assert.True(com.AutoConnect(), com.GetLastError());
+            body(com);
+        }
+        finally
+        {
+            mf.SetValue(null, window);
+            s.DbServer = server;
+            s.DbPort = port;
+            s.DbUser = user;
+            s.DbPassword = password;
+        }
+    }
+
+    [Fact]
+    public void DistanceAndFuelOfAFedPeriodAreThoseOfReportUtil()
+    {
+        WithComOnStandIn(com =>
+        {
+            var s = OptForm.Settings;
             Assert.Contains(Imei, Enumerable.Range(0, com.GetCount()).Select(com.GetImei));
             int distance = com.GetDistance(Imei, Start, End);
             int fuel = com.GetFuel(Imei, Start, End);
@@ -76,14 +97,6 @@ public class ComTests
             Assert.Equal(distance, com.GetDistance(Imei, Start, End));
             Assert.Equal(fuel, com.GetFuel(Imei, Start, End));
             com.Disconnect();
-        }
-        finally
-        {
-            mf.SetValue(null, window);
-            s.DbServer = server;
-            s.DbPort = port;
-            s.DbUser = user;
-            s.DbPassword = password;
-        }
+        });
     }
 }

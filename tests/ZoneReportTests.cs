@@ -81,29 +81,20 @@ public class ZoneReportTests
     [Fact]
     public void ReportOfTheFedDayHoldsParkingZoneEntryAndFuelJumps()
     {
-        var mf = typeof(MainForm).Assembly.GetType("PELMENIA.Program").GetField("MF");
-        object window = mf.GetValue(null);
-        var s = OptForm.Settings;
-        string server = s.DbServer, user = s.DbUser, password = s.DbPassword;
-        int port = s.DbPort;
         try
         {
-            mf.SetValue(null, null);
-            s.DbServer = "127.0.0.1";
-            s.DbPort = int.Parse(Environment.GetEnvironmentVariable("PGPORT") ?? "55432");
-            s.DbUser = "postgres";
-            s.DbPassword = "postgres";
             // The fed day loaded (and fuel calibration connected) as the COM API does it, with
             // Station B in the zone list; then the report's events of that track.
-            var com = (IZalteDorCOM)Activator.CreateInstance(typeof(ZalteDorCOM));
-            Assert.True(com.AutoConnect(), com.GetLastError());
-            com.RefreshCarList();
-            Zone zone = StationB();
-            GlobalZoneHelper.zoneHelper = Helper(zone);
-            Assert.True(com.GetFuel(Van1, "2026-12-01T00:00:00Z", "2026-12-01T23:59:59Z") > 0, com.GetLastError());
-            List<reportAttentionRecord> records;
-            ReportUtil.CalculateFuelConsumption(TrackHelper.GetTrack(false).gps_frames, out records);
-            com.Disconnect();
+            List<reportAttentionRecord> records = null;
+            ComTests.WithComOnStandIn(com =>
+            {
+                com.RefreshCarList();
+                Zone zone = StationB();
+                GlobalZoneHelper.zoneHelper = Helper(zone);
+                Assert.True(com.GetFuel(Van1, "2026-12-01T00:00:00Z", "2026-12-01T23:59:59Z") > 0, com.GetLastError());
+                ReportUtil.CalculateFuelConsumption(TrackHelper.GetTrack(false).gps_frames, out records);
+                com.Disconnect();
+            });
 
             Func<int, int, DateTime> utc = (h, m) => new DateTime(2026, 12, 1, h, m, 0, DateTimeKind.Utc).ToLocalTime();
             Assert.Contains(records, r => r.record_style == "parking" && r.date == utc(6, 33) && r.desc.EndsWith(Util.SecondsToCorrectString(1800)));
@@ -119,11 +110,6 @@ public class ZoneReportTests
         finally
         {
             GlobalZoneHelper.zoneHelper = null;
-            mf.SetValue(null, window);
-            s.DbServer = server;
-            s.DbPort = port;
-            s.DbUser = user;
-            s.DbPassword = password;
         }
     }
 }
