@@ -6,7 +6,7 @@ using PELMENIA;
 using Xunit;
 
 // Database manager (job 26): the calls DbMgrForm makes on its database (Ur03DataBase2 through IDbMgr),
-// against the GPS server stand-in (stubs/gpsd/start.sh) on 127.0.0.1:55432.
+// against the GPS server stand-in (stubs/gpsd/start.sh) on 127.0.0.1:$PGPORT (55432 if unset).
 public class DbMgrTests
 {
     static readonly Type IDbMgr = typeof(Ur03Device).Assembly.GetType("PELMENIA.IDbMgr");
@@ -14,7 +14,7 @@ public class DbMgrTests
     static object Db(string user, string password)
     {
         object db = Activator.CreateInstance(typeof(Ur03Device).Assembly.GetType("PELMENIA.Ur03DataBase2"), false);
-        Call(db, "SetAuthData", "127.0.0.1", 55432, user, password);
+        Call(db, "SetAuthData", "127.0.0.1", int.Parse(Environment.GetEnvironmentVariable("PGPORT") ?? "55432"), user, password);
         Call(db, "Connect");
         return db;
     }

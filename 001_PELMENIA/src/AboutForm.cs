@@ -63,12 +63,15 @@ namespace PELMENIA
 		private void tordezo_web_link_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
 			e.Link.Visited = true;
+			// As Help's manual: on Unix the address is handed to xdg-open by name.
+			if (Environment.OSVersion.Platform == PlatformID.Unix) { Process.Start("xdg-open", "\"http://www.vendor.example/\""); return; }
 			Process.Start("http://www.vendor.example/");
 		}
 
 		private void tordezo_mail_link_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
 			e.Link.Visited = true;
+			if (Environment.OSVersion.Platform == PlatformID.Unix) { Process.Start("xdg-open", "\"mailto:info@vendor.example\""); return; }
 			Process.Start("mailto:info@vendor.example");
 		}
 	}

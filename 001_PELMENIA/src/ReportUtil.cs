@@ -1509,6 +1509,8 @@ namespace PELMENIA
 
       try
       {
+        // As Help's manual: on Unix the report is handed to xdg-open by name.
+        if (Environment.OSVersion.Platform == PlatformID.Unix) { Process.Start("xdg-open", "\"" + ofd.FileName + "\""); return; }
         Process.Start(ofd.FileName);
       }
       catch (Exception u)
