@@ -6,10 +6,10 @@ namespace PELMENIA
     /// no layer version.
     /// </summary>
     //-----------------------------------------------------------------
-    public class MapNetLoaderGHybrid : MapNetLoaderG
+    public class MapNetLoaderGHybrid : MapNetLoaderOpenStreet
     {
         public MapNetLoaderGHybrid()
-            : base("gh_request_timeout", "0123", "http://mt{0}.google.com/vt/lyrs=y&hl=ru&x={2}&y={3}&z={4}", "", "http://maps.google.ru/")
+            : base("gh_request_timeout", "0123", "http://mt{0}.google.com/vt/lyrs=y&hl=ru&x={2}&y={3}&z={1}", "http://maps.google.ru/")
         {
         }
     }

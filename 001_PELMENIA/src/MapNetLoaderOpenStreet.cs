@@ -11,30 +11,42 @@ namespace PELMENIA
 {
     //-----------------------------------------------------------------
     /// <summary>
-    /// OpenStreet over http (www.openstreetmap.org)
+    /// OpenStreet over http (www.openstreetmap.org). MapNetLoaderG, MapNetLoaderY and
+    /// MapNetLoaderGHybrid are this loader with their own timeout key, mirrors, address and referer.
     /// </summary>
     //-----------------------------------------------------------------
     public class MapNetLoaderOpenStreet : IMapNetLoader
     {
         /// <summary>
-        /// Request timeout in milliseconds, read from the INI key os_request_timeout with 15000 (15
-        /// s) as the fallback.
+        /// Request timeout in milliseconds, read from the INI key _timeoutKey (os_request_timeout
+        /// here) with 15000 (15 s) as the fallback.
         /// </summary>
-        readonly int _requestTimeout = Headers.INIFile.ReadInt("os_request_timeout", 15000);
+        readonly int _requestTimeout;
+        readonly string _timeoutKey, _requestUrl, _referer;
 
-		readonly char[] _serverPrefixArray = new char[]{'a', 'b', 'c'};
+		readonly char[] _serverPrefixArray;
 		private int _serverPrefixIndex = 0;
 
-        /// <summary>
-        /// Placeholders: {0} mirror prefix, {1} zoom, {2} tile x, {3} tile y.
-        /// </summary>
-        const string _requestUrl  = "http://{0}.tile.openstreetmap.org/{1}/{2}/{3}.png"
-		 , _userAgent   = "Mozilla/5.0 (Windows; U; Windows NT 5.1; ru; rv:1.9.2.4) Gecko/20100611 Firefox/3.6.4 ( .NET CLR 3.5.30729; .NET4.0E)"
+        public MapNetLoaderOpenStreet()
+            // Placeholders: {0} mirror prefix, {1} zoom, {2} tile x, {3} tile y.
+            : this("os_request_timeout", "abc", "http://{0}.tile.openstreetmap.org/{1}/{2}/{3}.png", "http://www.openstreetmap.org/")
+        {
+        }
+
+        protected MapNetLoaderOpenStreet(string timeoutKey, string serverPrefixes, string requestUrl, string referer)
+        {
+            _timeoutKey = timeoutKey;
+            _requestTimeout = Headers.INIFile.ReadInt(timeoutKey, 15000);
+            _serverPrefixArray = serverPrefixes.ToCharArray();
+            _requestUrl = requestUrl;
+            _referer = referer;
+        }
+
+        const string _userAgent   = "Mozilla/5.0 (Windows; U; Windows NT 5.1; ru; rv:1.9.2.4) Gecko/20100611 Firefox/3.6.4 ( .NET CLR 3.5.30729; .NET4.0E)"
 	     , _gfxAccept   = "image/png,image/*;q=0.8,*/*;q=0.5"
 	     , _acceptLanguage  = "ru,en-us;q=0.7,en;q=0.3"
 	     , _acceptEncoding  = "gzip,deflate"				
 	     , _acceptCharset  = "windows-1251,utf-8;q=0.7,*;q=0.7"
-	     , _referer     = "http://www.openstreetmap.org/"
 	    ;
 
         //-----------------------------------------------------------------
@@ -49,7 +61,7 @@ namespace PELMENIA
         void SaveSettings()
         //-----------------------------------------------------------------
         {
-            Headers.INIFile.WriteInt("os_request_timeout", _requestTimeout);
+            Headers.INIFile.WriteInt(_timeoutKey, _requestTimeout);
         }
 
         /// <summary>
@@ -81,6 +93,8 @@ namespace PELMENIA
             {
                 try
                 {
+                    // Image.FromStream, not new Bitmap(stream): under Mono the latter takes a network
+                    // stream that holds no image and fails only later, when the image is used.
                     image = Image.FromStream(stream);
                 }
                 catch (Exception exception)

@@ -6,10 +6,10 @@ namespace PELMENIA
     /// formulas, which this source uses.
     /// </summary>
     //-----------------------------------------------------------------
-    public class MapNetLoaderY : MapNetLoaderG
+    public class MapNetLoaderY : MapNetLoaderOpenStreet
     {
         public MapNetLoaderY()
-            : base("y_request_timeout", "1234", "http://vec0{0}.maps.yandex.net/tiles?l=map&v={1}&x={2}&y={3}&z={4}", Headers.MapLayersVersionY, "http://maps.yandex.ru/")
+            : base("y_request_timeout", "1234", "http://vec0{0}.maps.yandex.net/tiles?l=map&v=" + Headers.MapLayersVersionY + "&x={2}&y={3}&z={1}", "http://maps.yandex.ru/")
         {
         }
     }
