@@ -59,9 +59,10 @@ namespace PELMENIA
       // Three passes each step once per visited index. Passes that jump ahead with i = j step
       // fewer times than this maximum.
       if (Program.MF != null)
+      {
         Program.MF.TSProgressBarSetRange(0, track.Count * 3);
-      if (Program.MF != null)
         Program.MF.TSProgressBarShow(true, Language.Translate("PreparationOfTheReport"));
+      }
 
       List<reportAttentionRecord> points_of_interest = new List<reportAttentionRecord>();
 
@@ -221,9 +222,10 @@ namespace PELMENIA
       points_of_interest.Add(new reportAttentionRecord(track[last_pos], last_pos, Language.Translate("EndOfRoute")));
 
       if (Program.MF != null)
+      {
         Program.MF.TSProgressBarShow(false, null);
-      if (Program.MF != null)
         Program.MF.Enabled = true;
+      }
 
       return points_of_interest;
     }
