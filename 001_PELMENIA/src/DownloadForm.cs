@@ -34,6 +34,17 @@ namespace PELMENIA
 
 			m_web_client = new WebClient();
 			m_web_client.CachePolicy = new RequestCachePolicy(RequestCacheLevel.NoCacheNoStore);
+			FormClosing += new FormClosingEventHandler(DownloadForm_FormClosing);
+		}
+
+		private void DownloadForm_FormClosing(object sender, FormClosingEventArgs e)
+		{
+			if (m_web_client.IsBusy)
+			{
+				// Completion then fires with Cancelled set and closes the form.
+				e.Cancel = true;
+				m_web_client.CancelAsync();
+			}
 		}
 
 		public static bool DownloadFile(string title, Uri uri, IWebProxy webProxy, ICredentials credentials,
