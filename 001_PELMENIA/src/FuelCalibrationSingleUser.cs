@@ -49,7 +49,7 @@ namespace PELMENIA
             }
             else
             {
-                _ur02Cache.Add(id, points);
+                _ur02Cache.Add(id, Interpolation(points));
             }
 
             // Delete and inserts go out as one command text, so the id's stored rows are fully
