@@ -108,6 +108,7 @@ namespace PELMENIA
                     browser.Stop();
                     browser.Dispose();
                     Close();
+                    return;
                 }
 
                 // Polled on every tick. A non-empty value stops the timer and closes the form.
