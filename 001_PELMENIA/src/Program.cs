@@ -173,7 +173,7 @@ namespace PELMENIA
         private static void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
         {
             // The timer is stopped before the modal error dialog.
-            DeviceListTimer.Enabled = false;
+            if (DeviceListTimer != null) DeviceListTimer.Enabled = false;
             LogError("*** Unhandled Exception ***", (Exception)e.ExceptionObject, true);
         }
 
@@ -207,7 +207,7 @@ namespace PELMENIA
                     Application.Exit();
                     break;
                 case ipc_signals.gnc_show_point:
-                    if (gps_data != null)
+                    if (gps_data != null && MF != null)
                     {
                         TrackHelper.SetIPCSelectedPoint(gps_data.lat, gps_data.lon);
                         // Zoom is set before the jump so the map centres at the requested scale.
