@@ -135,7 +135,7 @@ namespace PELMENIA
             {
               if (track[z].is_time_correct() == true)
               {
-                no_satellites_time = test_pt.seconds - curr_pt.seconds;
+                no_satellites_time = track[z].seconds - curr_pt.seconds;
                 j = z;
                 break;
               }
@@ -764,6 +764,8 @@ namespace PELMENIA
           position = 9 * offsetPosition;
         if (position + 9 * offsetPosition >= track.Count)
           position = track.Count - 9 * offsetPosition - 1;
+        if (position < 9 * offsetPosition)
+          break;
 
         // сформируем два интервала по 9 точек каждый
         // первый левый и второй правый

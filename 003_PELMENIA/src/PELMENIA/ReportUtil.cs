@@ -129,15 +129,15 @@ namespace PELMENIA
                         }
 
                         // No fix was found before the last frame. The loop searches backward for
-                        // the last frame with a correct time to use as the end index, but the
-                        // duration is still measured from pt1, the final frame.
+                        // the last frame with a correct time, which gives the end index and the
+                        // duration.
                         if (j == count)
                         {
                             for (int k = j; k > i; --k)
                             {
                                 if (track[k].is_time_correct())
                                 {
-                                    delta_time_sec = pt1.seconds - pt0.seconds;
+                                    delta_time_sec = track[k].seconds - pt0.seconds;
                                     j = k;
                                     break;
                                 }
