@@ -85,6 +85,7 @@ namespace PELMENIA
                 m_track.gps_frames.Clear();
                 m_track.gps_frames = null;
             }
+            m_track_clear = new DebounceAlgorithm(m_track.gps_frames);
             m_track.wpoints.Clear();
             ResetSelectedPoints();
 

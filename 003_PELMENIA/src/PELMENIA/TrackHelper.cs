@@ -226,6 +226,7 @@ namespace PELMENIA
                 m_track.gps_frames.Clear();
                 m_track.gps_frames = null;
             }
+            m_track_clear = new DebounceAlgorithm(m_track.gps_frames);
 
             // Сброс путевых точек
             m_track.wpoints.Clear();            
