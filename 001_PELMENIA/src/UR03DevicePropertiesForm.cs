@@ -534,7 +534,9 @@ namespace PELMENIA
 			Db.Ur03DataBase.SetDeviceConfig(m_device_data.Imei, m_device_data.UsrConfig);
 
 			update_all_device_lists();
-			Program.MF.SetTrackWidth(float.Parse(ConfigurationTrackWidth.Text));
+			float track_width;
+			if (float.TryParse(ConfigurationTrackWidth.Text, out track_width))
+				Program.MF.SetTrackWidth(track_width);
 			Program.MF.SetTrackColor((ConfigurationTrackColor.BackColor));
 			Close();
 		}
