@@ -393,7 +393,7 @@ namespace PELMENIA
         {
             object data = GetDeviceData(imei, "fuel_consumption_on_100km");
 
-            if (data != null)
+            if (data is float)
                 return (float)data;
 
             return 0f;
