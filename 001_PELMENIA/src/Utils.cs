@@ -290,9 +290,9 @@ namespace PELMENIA
             uint h = (sec%86400)/3600;
             uint m = ((sec%86400)%3600)/60;
             uint s = ((sec%86400)%3600)%60;
-            // Seconds from 30 up round the minute up, so a minute can reach 60 without carrying
-            // into the hour, for example 3599 seconds gives 0 h 60 min.
-            if (s > 29)
+            // When seconds are not shown, seconds from 30 up round the minute up, so a minute can
+            // reach 60 without carrying into the hour, for example 7199 seconds gives 1 h 60 min.
+            if (s > 29 && (d != 0 || h != 0))
                 m++;
             string str_fmt = null;
             if (d == 0 && h == 0 && m == 0)
