@@ -37,7 +37,7 @@ namespace PELMENIA.forms
             TimeSpan pom = StringToTimeSpan(EndTime.Text);
             // The end time is stretched to the last second of its minute so that minute counts as
             // included, e.g. "17:30" → 17:30:59.
-            return new TimeSpan(pom.Hours, pom.Minutes, 59); //konec poslední minuty
+            return new TimeSpan(pom.Days, pom.Hours, pom.Minutes, 59); //konec poslední minuty
         }
 
         private TimeSpan StringToTimeSpan(string line)
