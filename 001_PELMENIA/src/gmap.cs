@@ -680,9 +680,9 @@ namespace PELMENIA
       if (wpoints.Count == 1)
       {
         m_frame_buffer.DrawPoint(_zonePointPen, wpoints[0], _zonePointPen.Width * 3);
-        // SelectedPointIndex is used as an index into this zone's points; -1 means that nothing is
+        // SelectedPointIndex is used as an index into the edited zone's points; -1 means that nothing is
         // selected.
-        if (GlobalZoneHelper.zoneHelper.SelectedPointIndex != -1)
+        if (drawType == ZoneDrawType.Edited && GlobalZoneHelper.zoneHelper.SelectedPointIndex != -1)
           m_frame_buffer.DrawPoint(_zonePointPen, wpoints[GlobalZoneHelper.zoneHelper.SelectedPointIndex], 10);
         return;
       }
