@@ -903,7 +903,7 @@ namespace PELMENIA
                     // The high word of WParam is the signed wheel delta. Casting it to short makes
                     // a downward scroll negative, and any positive delta zooms in by exactly one
                     // level.
-                    if ((short)((int)m.WParam >> 16) > 0)
+                    if ((short)((long)m.WParam >> 16) > 0)
                     {
                         // Zoom is held within 0..17, so a wheel step at either limit leaves the
                         // zoom unchanged but still consumes the message.

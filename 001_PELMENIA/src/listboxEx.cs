@@ -50,7 +50,7 @@ namespace PELMENIA
             // selected.
             if (m.Msg == 0x020a)
             {
-                int direction = (short)(((int)m.WParam >> 16));
+                int direction = (short)(((long)m.WParam >> 16));
 
                 if (direction > 0)
                 {
