@@ -9,7 +9,7 @@
  *    process-shared mutex and condition. Every handle keeps a shared flock on its object, so the
  *    object lives while some process holds a handle, as on Windows, even if a holder crashes.
  *  - user32: WindowFromPoint, GetScrollPos, SendMessage, GetDesktopWindow.
- *  - winmm: waveInGetNumDevs.
+ *  - winmm: waveOutGetNumDevs.
  * Strings arrive as UTF-8 (Mono marshals CharSet.Ansi and CharSet.Auto so on Linux).
  */
 #define _GNU_SOURCE
@@ -457,15 +457,15 @@ BOOL Beep(DWORD frequency, DWORD duration)
     return 1;
 }
 
-/* Wave input devices are the sound cards' capture devices. */
-unsigned int waveInGetNumDevs(void)
+/* Wave output devices are the sound cards' playback devices. */
+unsigned int waveOutGetNumDevs(void)
 {
     unsigned int n = 0;
     char line[256];
     FILE *f = fopen("/proc/asound/pcm", "r");
     if (f == NULL) return 0;
     while (fgets(line, sizeof line, f) != NULL)
-        if (strstr(line, "capture") != NULL) n++;
+        if (strstr(line, "playback") != NULL) n++;
     fclose(f);
     return n;
 }

@@ -31,6 +31,6 @@ namespace WinAPI
 
     public static class winmm {
         [DllImport("winmm.dll")]
-        public static extern uint waveInGetNumDevs();
+        public static extern uint waveOutGetNumDevs();
     }
 }

@@ -83,14 +83,14 @@ namespace PELMENIA
 
     private static void AlarmInit()
     {
-      // The thread is started only after a successful load. This check keeps it from being started
-      // a second time, which Thread.Start would reject.
+      // A loaded player means the thread is already running. The thread state check below keeps it
+      // from being started a second time, which Thread.Start would reject.
       if (null != _sndPlayer)
       {
         return;
       }
       // With no wave devices reported, the player stays null and the alarm thread is not started.
-      if (0 == winmm.waveInGetNumDevs())
+      if (0 == winmm.waveOutGetNumDevs())
       {
         _sndPlayer = null;
         return;
@@ -105,11 +105,13 @@ namespace PELMENIA
       catch
       {
         _sndPlayer = null;
-        return;
       }
       // Background, so the thread does not keep the process alive on exit.
-      _alarmThread.IsBackground = true;
-      _alarmThread.Start();
+      if (ThreadState.Unstarted == _alarmThread.ThreadState)
+      {
+        _alarmThread.IsBackground = true;
+        _alarmThread.Start();
+      }
     } //AlarmInit
 
     public static void SetAlarmState(AlarmState alarmState)
@@ -206,7 +208,11 @@ namespace PELMENIA
           else
             Directory.CreateDirectory(appDataDir);
         }
-        else appDataDir = Path.Combine(appDataDir, ProductNameEn);
+        else
+        {
+          appDataDir = Path.Combine(appDataDir, ProductNameEn);
+          Directory.CreateDirectory(appDataDir);
+        }
         return appDataDir;
       }
     }
