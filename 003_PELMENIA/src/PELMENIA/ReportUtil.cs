@@ -803,17 +803,17 @@ namespace PELMENIA
         private static bool CheckValidateFuelMethodMMV(List<gps_data_frame> track, int position)
         {
             int deltaRadius = GetEndPosition(track, position, 5 * 60) - position;
-            // The number of rounds is deltaRadius modulo 9 plus 1, which is between 1 and 9. For
-            // example, 20 samples in five minutes gives 3 rounds.
+            // The number of rounds is at most deltaRadius modulo 9 plus 1, which is between 1 and
+            // 9. For example, 20 samples in five minutes gives 3 rounds.
             int countAnalize = deltaRadius % 9 + 1;
 
-            for (int h = 1; h <= countAnalize; ++h)
+            for (int h = 1; h <= countAnalize && 18 * h < track.Count; ++h)
             {
                 List<gps_data_frame> inList = new List<gps_data_frame>();
                 List<gps_data_frame> outList = new List<gps_data_frame>();
 
-                // position is moved so both 9*h blocks fit inside the track. A track shorter than
-                // about 18*h samples can still make the indices invalid.
+                // position is moved so both 9*h blocks fit inside the track. Rounds whose blocks
+                // need more samples than the track holds are not run.
                 if (position < 9 * h)
                 {
                     position = 9 * h;
