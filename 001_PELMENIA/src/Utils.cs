@@ -98,8 +98,8 @@ namespace PELMENIA
 
         public static bool operator >=(SimpleVersion lhs, SimpleVersion rhs)
         {
-            // The operators read fields directly, so a null operand throws NullReferenceException,
-            // including in ==.
+            // The ordering operators read fields directly, so a null operand throws
+            // NullReferenceException there.
             return (lhs > rhs) || (lhs == rhs);
         }
 
@@ -110,6 +110,10 @@ namespace PELMENIA
 
         public static bool operator ==(SimpleVersion lhs, SimpleVersion rhs)
         {
+            if (ReferenceEquals(lhs, rhs))
+                return true;
+            if (ReferenceEquals(lhs, null) || ReferenceEquals(rhs, null))
+                return false;
             return lhs._majorVersion == rhs._majorVersion && lhs._minorVersion == rhs._minorVersion &&
                 lhs._buildNumber == rhs._buildNumber && lhs._revision == rhs._revision;
         }
@@ -126,9 +130,11 @@ namespace PELMENIA
 
         public override int GetHashCode()
         {
-            // Equal versions can give different hash codes because this is the reference hash, so
-            // SimpleVersion does not work as a dictionary or set key by value.
-            return base.GetHashCode();
+            // Equal versions give equal hash codes.
+            unchecked
+            {
+                return ((_majorVersion * 397 ^ _minorVersion) * 397 ^ _buildNumber) * 397 ^ _revision;
+            }
         }
 
         public override string ToString()

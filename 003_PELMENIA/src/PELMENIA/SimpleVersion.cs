@@ -79,6 +79,10 @@ namespace PELMENIA
 
         public static bool operator ==(SimpleVersion lhs, SimpleVersion rhs)
         {
+            if (ReferenceEquals(lhs, rhs))
+                return true;
+            if (ReferenceEquals(lhs, null) || ReferenceEquals(rhs, null))
+                return false;
             return lhs._majorVersion == rhs._majorVersion
                 && lhs._minorVersion == rhs._minorVersion
                 && lhs._buildNumber == rhs._buildNumber
@@ -97,8 +101,11 @@ namespace PELMENIA
 
         public override int GetHashCode()
         {
-            // Equal versions are not guaranteed to give equal hash codes here.
-            return base.GetHashCode();
+            // Equal versions give equal hash codes.
+            unchecked
+            {
+                return ((_majorVersion * 397 ^ _minorVersion) * 397 ^ _buildNumber) * 397 ^ _revision;
+            }
         }
 
         public override string ToString()
