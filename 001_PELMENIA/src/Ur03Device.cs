@@ -156,7 +156,7 @@ namespace PELMENIA
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return object.Equals(Imei, null) ? 0 : Imei.GetHashCode();
         }
     }
 }

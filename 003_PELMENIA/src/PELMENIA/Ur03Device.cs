@@ -111,7 +111,7 @@ namespace PELMENIA
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Object.Equals(Imei, null) ? 0 : Imei.GetHashCode();
         }
     }
 }
