@@ -159,7 +159,7 @@ namespace PELMENIA
             uint minutes = (sec % (60 * 60 * 24) % (60 * 60)) / 60;
             uint seconds = (sec % (60 * 60 * 24) % (60 * 60)) % 60;
             //Округление
-            if (seconds > 29)
+            if (seconds > 29 && (days != 0 || hours != 0))
                 minutes++;
 
             string text = null;
