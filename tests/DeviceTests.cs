@@ -113,6 +113,9 @@ public class DeviceTests
 
                 Call(db, "SetDeviceName", imei, "Test UR03 b");
                 Call(db, "SetDeviceDesc", imei, "desc b");
+                // A data row without a consumption figure reads as 0 until one is set.
+                Sql("pelmenia03", "INSERT INTO devices_data (device_imei) VALUES (@p0)", Imei);
+                Assert.Equal(0f, Call(db, "GetFuelConsumption", imei));
                 Call(db, "SetFuelConsumption", imei, 31.5f);
                 var cfg = (Ur03DeviceConfig)Call(db, "GetDeviceConfig", imei);
                 cfg.LogInterval = 120; cfg.power_save_mode = true; cfg.connect_interval = 0;
@@ -184,6 +187,7 @@ public class DeviceTests
         WithSettings(() =>
         {
             var imei = new IMEI(Imei);
+            int litres = 0;
             Func<string, IFuelCalibration> make = t => (IFuelCalibration)Activator.CreateInstance(Exe.GetType("PELMENIA." + t), 20, 0.3f);
             try
             {
@@ -198,6 +202,7 @@ public class DeviceTests
                     {
                         cal.SetCalData(250, points);
                         Assert.Equal(points, cal.GetCalData(250));
+                        litres = cal.ConvertValue(250, 24000);
                     }
                     cal.Disconnect();
 
@@ -207,6 +212,8 @@ public class DeviceTests
                     Assert.True(cal.IsCalDataExist(imei));
                     Assert.InRange(cal.ConvertValue(imei, 16000), 17900, 18100);
                     if (type == "FuelCalibrationSingleUser") Assert.InRange(cal.ConvertValue(250, 16000), 17900, 18100);
+                    // A new id's curve converts as it does once loaded from the table.
+                    if (type == "FuelCalibrationSingleUser") Assert.Equal(litres, cal.ConvertValue(250, 24000));
                     cal.Disconnect();
                 }
             }

@@ -112,4 +112,49 @@ public class ZoneReportTests
             GlobalZoneHelper.zoneHelper = null;
         }
     }
+
+    // A frame 10 s after the previous one, with the given fuel reading, with or without a fix;
+    // time 0 is a frame without a valid time.
+    static gps_data_frame Frame(uint time, ushort fuel, bool visible)
+    {
+        var raw = new byte[48];
+        BitConverter.GetBytes(time).CopyTo(raw, 0);
+        BitConverter.GetBytes((float)(55.8 * Math.PI / 180)).CopyTo(raw, 4);
+        BitConverter.GetBytes((float)(37.7 * Math.PI / 180)).CopyTo(raw, 8);
+        BitConverter.GetBytes(fuel).CopyTo(raw, 28);
+        BitConverter.GetBytes((ushort)(visible ? 0x2B0 : 0xB0)).CopyTo(raw, 40);
+        return (gps_data_frame)RawSerialize.RawToStruct(raw, typeof(gps_data_frame));
+    }
+
+    [Fact]
+    public void ReportOfShortTracksTimesOutagesAndFiltersRefuels()
+    {
+        // Under an hour the seconds are shown, and the minutes are not rounded up.
+        Assert.Matches("^1 [^0-9]+ 30 [^0-9]+$", Util.SecondsToCorrectString(90));
+        Assert.Matches("^30 [^0-9]+$", Util.SecondsToCorrectString(30));
+
+        uint start = ur_time.UTCDateTimeToURTime(new DateTime(2026, 12, 1, 6, 0, 0, DateTimeKind.Utc));
+        List<reportAttentionRecord> records;
+
+        // Satellites lost to the end of the track, whose last frame has no valid time: the outage
+        // lasts until the last frame with a valid time.
+        var lost = Enumerable.Range(0, 95).Select(i => Frame(start + (uint)i * 10, 20000, i < 3)).ToList();
+        lost.Add(Frame(0, 20000, false));
+        ReportUtil.CalculateFuelConsumption(lost, out records);
+        var outage = records.Where(r => r.record_style == "lost_satellite").ToList();
+        Assert.Equal(2, outage.Count);
+        Assert.EndsWith(Util.SecondsToCorrectString(lost[94].seconds - lost[3].seconds), outage[0].desc);
+
+        // A refuel in a track of 30 frames, filtered at the report form's default level 3.
+        var field = typeof(ReportUtil).GetField("m_changes_level_fuel", BindingFlags.Static | BindingFlags.NonPublic);
+        object level = field.GetValue(null);
+        try
+        {
+            field.SetValue(null, 3);
+            var refuel = Enumerable.Range(0, 30).Select(i => Frame(start + (uint)i * 10, (ushort)(i < 15 ? 10000 : 20000), true)).ToList();
+            ReportUtil.CalculateFuelConsumption(refuel, out records);
+            Assert.Contains(records, r => r.record_style == "sensors" && r.change_fuel > 0);
+        }
+        finally { field.SetValue(null, level); }
+    }
 }
