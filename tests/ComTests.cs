@@ -7,7 +7,7 @@ using Npgsql;
 using PELMENIA;
 using Xunit;
 
-// COM automation API (job 27): ZalteDorCOM over IxreDor, without a main window, against the
+// COM automation API: ZalteDorCOM over IxreDor, without a main window, against the
 // database stand-in stubs/gpsd (start.sh) and its fixed day. TrackHelper holds one track per
 // process, so the tests that set it share a collection.
 [Collection("TrackHelper")]

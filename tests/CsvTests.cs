@@ -5,7 +5,7 @@ using drarorio;
 using PELMENIA;
 using Xunit;
 
-// Track CSV (job 12): the track shown is saved as the export menu does and loaded back whole.
+// Track CSV: the track shown is saved as the export menu does and loaded back whole.
 // TrackHelper (whose device name and period the export writes) holds one track per process.
 [Collection("TrackHelper")]
 public class CsvTests
@@ -55,7 +55,7 @@ public class CsvTests
         }
     }
 
-    // A frame in the 48-byte layout of LAYOUT.md, every field set.
+    // A frame in the 48-byte layout of gps_data_frame.cs, every field set.
     static gps_data_frame Frame(uint time, float latDeg, float lonDeg, ushort flags)
     {
         var raw = new MemoryStream();

@@ -5,7 +5,7 @@ using System.Reflection;
 using PELMENIA;
 using Xunit;
 
-// Database manager (job 26): the calls DbMgrForm makes on its database (Ur03DataBase2 through IDbMgr),
+// Database manager: the calls DbMgrForm makes on its database (Ur03DataBase2 through IDbMgr),
 // against the GPS server stand-in (stubs/gpsd/start.sh) on 127.0.0.1:$PGPORT (55432 if unset).
 public class DbMgrTests
 {

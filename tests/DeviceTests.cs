@@ -9,7 +9,7 @@ using Npgsql;
 using PELMENIA;
 using Xunit;
 
-// Device jobs (2, 13-17, 25) through the program's own database classes, against the database
+// Device jobs through the program's own database classes, against the database
 // stand-in stubs/gpsd (start.sh) on 127.0.0.1:55432. Each test makes the devices it changes and
 // removes them. In the TrackHelper collection: Db's singletons and the settings are shared with
 // ComTests.

@@ -9,7 +9,7 @@ using drarorio;
 using PELMENIA;
 using Xunit;
 
-// Map tiles (job 10): each source's loader fetches its tile over HTTP through the program's user
+// Map tiles: each source's loader fetches its tile over HTTP through the program's user
 // proxy setting, here pointed at the tile server stand-in stubs/tiles/tileproxy.py; tiles are
 // cached on disk.
 public class MapTests

@@ -9,7 +9,7 @@ using PELMENIA;
 using PELMENIA.common;
 using Xunit;
 
-// Options, errors and the running instance (jobs 19, 23, 24): settings through Settings and the
+// Options, errors and the running instance: settings through Settings and the
 // INI, the program's own error log, and an IPC point handed to Program's callback.
 [Collection("TrackHelper")]
 public class ShellTests

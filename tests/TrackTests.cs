@@ -51,7 +51,7 @@ public class TrackTests
         }
     }
 
-    // A visible frame in the 48-byte layout of LAYOUT.md.
+    // A visible frame in the 48-byte layout of gps_data_frame.cs.
     static byte[] Frame(DateTime utc, double latDeg, double lonDeg)
     {
         var raw = new MemoryStream();

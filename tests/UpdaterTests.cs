@@ -9,7 +9,7 @@ using Xunit;
 
 namespace PELMENIA.Tests
 {
-    // Updates (job 20): the updater reads gps_client_update2.ver (version, installer address) from
+    // Updates: the updater reads gps_client_update2.ver (version, installer address) from
     // the vendor's default address (unreachable here, so it fails) and from update_url, here a
     // local HttpListener.
     public class UpdaterTests

@@ -9,7 +9,7 @@ using drarorio;
 using PELMENIA;
 using Xunit;
 
-// Zones (job 9) and the trip report (job 8) without the main window. ZoneHelper is made without
+// Zones and the trip report without the main window. ZoneHelper is made without
 // its window-bound constructor; its own Save/Load write and read map_zones.bin and *.zones files.
 // The report runs on the stand-in's fed day (stubs/gpsd, 2026-12-01): parking at B 06:33-07:03,
 // +40 l refuel there, -15 l drain at C. TrackHelper holds one track per process.

@@ -20,7 +20,7 @@ UTC = datetime.timezone.utc
 UR_EPOCH = datetime.datetime(2000, 1, 1, tzinfo=UTC)
 FIXED_DAY = datetime.datetime(2026, 12, 1, 6, 0, tzinfo=UTC)
 
-# frame flags (LAYOUT.md)
+# frame flags (gps_data_frame.cs)
 ALARM, DS1, DS2, ENGINE_STOP, FUEL_SENSOR, GPS_ON, UR02_RF, IGNITION, RESET, VISIBLE = (1 << i for i in range(10))
 
 # places (lat, lon in degrees): depot A, fuel station B, customer C and the waypoints between them

@@ -16,7 +16,7 @@ CREATE TABLE gps_data (
   id         bigserial PRIMARY KEY,
   device_id  integer NOT NULL,
   time_stamp bigint  NOT NULL,                          -- UR time of the first frame
-  gps_data   bytea                                      -- packed 48-byte frames (LAYOUT.md)
+  gps_data   bytea                                      -- packed 48-byte frames (gps_data_frame.cs)
 );
 CREATE INDEX ON gps_data (device_id, time_stamp);
 

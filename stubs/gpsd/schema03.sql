@@ -21,7 +21,7 @@ CREATE TABLE gps_data (
   device_imei    varchar(15) NOT NULL,
   time_stamp     bigint NOT NULL,                       -- UR time of the first frame
   visible_points integer NOT NULL DEFAULT 0,            -- visible frames in this row
-  gps_data       bytea                                  -- packed 48-byte frames (LAYOUT.md)
+  gps_data       bytea                                  -- packed 48-byte frames (gps_data_frame.cs)
 );
 CREATE INDEX ON gps_data (device_imei, time_stamp);
 
