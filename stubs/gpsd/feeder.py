@@ -3,7 +3,7 @@
 
 Writes sample UR-02 and UR-03 devices and their tracks into the databases pelmenia02, pelmenia03 and
 pelmenia03_v2 made by start.sh, the way the server fills them: frames packed as
-drarorio.gps_data_frame (48 bytes, the layout at the top of 004_drarorio/src/gps_data_frame.cs), several frames per gps_data row. The SQL
+drarorio.gps_data_frame (48 bytes, the layout at the top of drarorio/src/gps_data_frame.cs), several frames per gps_data row. The SQL
 is piped into psql (python3 stdlib only).
 
   feeder.py feed            replace the sample data (a fixed day 2026-12-01 and a drive ending now)

@@ -1,6 +1,6 @@
 /*
  * Stand-in for the Windows API under Mono (Linux has no kernel32, user32 or winmm).
- * Built as libwin32stub.so by 005_InterprocessCommunication/ipc.csproj; Mono's <dllmap> entries in
+ * Built as libwin32stub.so by InterprocessCommunication/ipc.csproj; Mono's <dllmap> entries in
  * PELMENIA.exe.config and ipc.dll.config send "kernel32.dll", "user32.dll" and "winmm.dll" here.
  * It holds only the functions the program calls:
  *  - kernel32: GetPrivateProfileString, WritePrivateProfileString (INI files as Windows reads and
