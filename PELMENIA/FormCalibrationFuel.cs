@@ -365,10 +365,10 @@ namespace PELMENIA
                 for (int j = i + 1; j < pointsView.Rows.Count; j++)
                 {
                     if (pointsView[0, j].Value == null) continue;
-                    int numberPtY;
-                    int.TryParse(pointsView[0, j].Value.ToString().Trim(), out numberPtY);
-                    if (numberPtY != numberPtI) continue;
-                    MessageBox.Show(this, Language.Translate("ItIsUnacceptableToUseSameUE") + " " + numberPtY, Language.Translate("Attention"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    int numberPtJ;
+                    int.TryParse(pointsView[0, j].Value.ToString().Trim(), out numberPtJ);
+                    if (numberPtJ != numberPtI) continue;
+                    MessageBox.Show(this, Language.Translate("ItIsUnacceptableToUseSameUE") + " " + numberPtJ, Language.Translate("Attention"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     RecoverUE();
                     return false;
                 }

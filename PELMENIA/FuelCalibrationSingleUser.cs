@@ -96,7 +96,7 @@ namespace PELMENIA
                 // Rows are ordered by ur02_id, so each id's points are contiguous. The list is
                 // stored when the id changes; 0 marks "no group yet".
                 int lastId = 0;
-                List<Point> updatedGnComGPRSList = new List<Point>();
+                List<Point> points = new List<Point>();
                 while (reader.Read())
                 {
                     int hw_unit = reader.GetInt32(1);
@@ -106,17 +106,17 @@ namespace PELMENIA
                     {
                         if (lastId != 0)
                         {
-                            _ur02Cache.Add(lastId, updatedGnComGPRSList);
-                            updatedGnComGPRSList = new List<Point>();
+                            _ur02Cache.Add(lastId, points);
+                            points = new List<Point>();
                         }
                         lastId = ur02_id;
                     }
-                    updatedGnComGPRSList.Add(new Point(hw_unit, litre));
+                    points.Add(new Point(hw_unit, litre));
                 }
 
                 // The last group has no following id change, so it is stored after the loop.
-                if (updatedGnComGPRSList.Count != 0)
-                    _ur02Cache.Add(lastId, updatedGnComGPRSList);
+                if (points.Count != 0)
+                    _ur02Cache.Add(lastId, points);
             }
         }
 
@@ -133,7 +133,7 @@ namespace PELMENIA
             {
                 // A default IMEI marks "no group yet"; grouping works as in SelectDataUr02.
                 IMEI lastIMEI = new IMEI();
-                List<Point> updatedGnComGPRSList = new List<Point>();
+                List<Point> points = new List<Point>();
                 while (reader.Read())
                 {
                     int hw_unit = reader.GetInt32(1);
@@ -143,16 +143,16 @@ namespace PELMENIA
                     {
                         if (lastIMEI != new IMEI())
                         {
-                            _ur03Cache.Add(lastIMEI, updatedGnComGPRSList);
-                            updatedGnComGPRSList = new List<Point>();
+                            _ur03Cache.Add(lastIMEI, points);
+                            points = new List<Point>();
                         }
                         lastIMEI = getIMEI;
                     }
-                    updatedGnComGPRSList.Add(new Point(hw_unit, litre));
+                    points.Add(new Point(hw_unit, litre));
                 }
 
-                if (updatedGnComGPRSList.Count != 0)
-                    _ur03Cache.Add(lastIMEI, updatedGnComGPRSList);
+                if (points.Count != 0)
+                    _ur03Cache.Add(lastIMEI, points);
             }
         }
 

@@ -174,7 +174,7 @@ namespace PELMENIA
             // On every failure path below, track is null.
             track = null;
 
-            UInt32 realize_position = 0;
+            UInt32 incorrectPoints = 0;
             DateTime startDate = default(DateTime);
             DateTime endDate = default(DateTime);
 
@@ -195,9 +195,9 @@ namespace PELMENIA
                 return false;
             }
 
-            // realize_position starts at 0 and is passed by reference; its updated value is not
+            // incorrectPoints starts at 0 and is passed by reference; its updated value is not
             // used after this call.
-            List<gps_data_frame> gpsFrames = Db.Ur03DataBase.GetGPSData(device.Imei, startDate, endDate, ref realize_position);
+            List<gps_data_frame> gpsFrames = Db.Ur03DataBase.GetGPSData(device.Imei, startDate, endDate, ref incorrectPoints);
 
             // The track is stored in TrackHelper and then read back from it, so TrackHelper holds
             // the last loaded track, shared with GetFuel.

@@ -562,23 +562,23 @@ namespace PELMENIA
         {
             // Playback is stopped before the direction changes, then put back into its previous
             // state. setTrackPlayerState returns the state that was active before the call.
-            TrackHelper.TrackPlayerState stopedTrackPlayerState = TrackHelper.setTrackPlayerState(TrackHelper.TrackPlayerState.Stop);
+            TrackHelper.TrackPlayerState previousTrackPlayerState = TrackHelper.setTrackPlayerState(TrackHelper.TrackPlayerState.Stop);
             TrackHelper.setTrackPlayerDirection(backDirectionPlayTrackMenuItem.Checked ? TrackHelper.TrackPlayerDirection.Backward : TrackHelper.TrackPlayerDirection.Forward);
-            TrackHelper.setTrackPlayerState(stopedTrackPlayerState);
+            TrackHelper.setTrackPlayerState(previousTrackPlayerState);
         }
 
         private void trackPlayerSpeedComboBox_SelectedIndexChanged(object sender, EventArgs e)
         {
             // Playback is paused while the interval changes, then restored to the state it had
             // before.
-            TrackHelper.TrackPlayerState stopedTrackPlayerState = TrackHelper.setTrackPlayerState(TrackHelper.TrackPlayerState.Stop);
+            TrackHelper.TrackPlayerState previousTrackPlayerState = TrackHelper.setTrackPlayerState(TrackHelper.TrackPlayerState.Stop);
             float newTrackPlayerSpeed = 1;
             // The text is read as seconds per step with invariant culture, so "0.5" gives 500 ms.
             // Unparsable or empty text leaves TrackPlayerTimeout unchanged.
             if (!string.IsNullOrEmpty(trackPlayerSpeedComboBox.Text) && float.TryParse(trackPlayerSpeedComboBox.Text, NumberStyles.Currency, CultureInfo.InvariantCulture, out newTrackPlayerSpeed))
                 TrackHelper.TrackPlayerTimeout = (int)(newTrackPlayerSpeed * 1000);
 
-            TrackHelper.setTrackPlayerState(stopedTrackPlayerState);
+            TrackHelper.setTrackPlayerState(previousTrackPlayerState);
             // Focus goes back to the map so that keyboard input does not keep editing the combo
             // box.
             MapPictureBox.Select();

@@ -39,12 +39,12 @@ namespace PELMENIA
 
             // The hit box is a square of 11 by 11 pixels centred on the click: 5 pixels on each
             // side plus the centre pixel.
-            int r2 = 5; //radius;
-            int SF, SL, FT, TS;
-            SF = x - r2;
-            SL = x + r2;
-            FT = y - r2;
-            TS = y + r2;
+            int radius = 5; //radius;
+            int left, right, top, bottom;
+            left = x - radius;
+            right = x + radius;
+            top = y - radius;
+            bottom = y + radius;
 
             // The first visible point inside the box wins, in track order. Later overlapping
             // points are never selected by a click.
@@ -54,7 +54,7 @@ namespace PELMENIA
                 if (point.is_visible_point())
                 {
                     Point pnt = Map.WGS84PointToWindowPoint(point.latitude, point.longitude);
-                    if (pnt.X >= SF && pnt.X <= SL && pnt.Y >= FT && pnt.Y <= TS)
+                    if (pnt.X >= left && pnt.X <= right && pnt.Y >= top && pnt.Y <= bottom)
                     {
                         // Playback is stopped before the selection changes, so the player does not
                         // move the selection straight away.

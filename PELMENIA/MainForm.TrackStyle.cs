@@ -514,13 +514,13 @@ namespace PELMENIA
 		/// </summary>
 		private void SelectedPointInfo_Paint(object sender, PaintEventArgs e)
 		{
-			string space = ".";
+			string trailingDot = ".";
 
-			int width = TextRenderer.MeasureText(SelectedPointInfo.Text + space, SelectedPointInfo.Font).Width + 5;
+			int width = TextRenderer.MeasureText(SelectedPointInfo.Text + trailingDot, SelectedPointInfo.Font).Width + 5;
 
-			int okno = toolStripLabelTrackWidth.Visible ? 510 : 310; // надо учесть ширину кнопок
+			int reservedWidth = toolStripLabelTrackWidth.Visible ? 510 : 310; // надо учесть ширину кнопок
 
-			int maxWidth = this.Width - okno;
+			int maxWidth = this.Width - reservedWidth;
 
 			// Setting an unchanged width lays the toolbar out and paints again, without end under Mono.
 			if (SelectedPointInfo.Width != (width < maxWidth ? width : maxWidth))

@@ -67,9 +67,9 @@ namespace PELMENIA
             int x = (int)(6378137 * lon);
             int y1 = (int)(6378137 * Math.Log(y3));
 
-            MercatorPoint tp = new MercatorPoint(x, y1);
-            MercatorPoint tpff = mercatorToTiles(tp);
-            MercatorPoint fpp = getPixCoordFromTileCoord(tpff, zoom);
+            MercatorPoint mercator = new MercatorPoint(x, y1);
+            MercatorPoint tiles = mercatorToTiles(mercator);
+            MercatorPoint fpp = getPixCoordFromTileCoord(tiles, zoom);
             return fpp;
         }
 
@@ -77,11 +77,11 @@ namespace PELMENIA
         /// Right shift by 23 - zoom: at zoom 10 a value is divided by 8192. A zoom above 23 gives a
         /// negative shift count, which C# masks to the low five bits.
         /// </summary>
-        private static MercatorPoint getPixCoordFromTileCoord(MercatorPoint h, int i)
+        private static MercatorPoint getPixCoordFromTileCoord(MercatorPoint point, int zoom)
         {
-            int first_coord = 23 - i;
-            int new_x = h.x >> first_coord;
-            int new_y = h.y >> first_coord;
+            int shift = 23 - zoom;
+            int new_x = point.x >> shift;
+            int new_y = point.y >> shift;
             return new MercatorPoint(new_x, new_y);
         }
 
@@ -89,17 +89,17 @@ namespace PELMENIA
         /// The low bits dropped by the right shift are not recovered, so a round trip lands on the
         /// pixel's top-left corner.
         /// </summary>
-        private static MercatorPoint getTileCoordFromPixCoord(MercatorPoint h, int i)
+        private static MercatorPoint getTileCoordFromPixCoord(MercatorPoint point, int zoom)
         {
-            int first_coord = 23 - i;
-            int new_x = h.x << first_coord;
-            int new_y = h.y << first_coord;
+            int shift = 23 - zoom;
+            int new_x = point.x << shift;
+            int new_y = point.y << shift;
             return new MercatorPoint(new_x, new_y);
         }
 
-        private static MercatorPoint mercatorToTiles(MercatorPoint e)
+        private static MercatorPoint mercatorToTiles(MercatorPoint point)
         {
-            double x = 2.0037508342789E7 + e.x, y = 2.0037508342789E7 - e.y;
+            double x = 2.0037508342789E7 + point.x, y = 2.0037508342789E7 - point.y;
             x = Math.Round(x * 53.5865938);
             y = Math.Round(y * 53.5865938);
             // Clamping to 0..int.MaxValue keeps the casts below from overflowing.
@@ -108,17 +108,17 @@ namespace PELMENIA
             return new MercatorPoint((int)x, (int)y);
         }
 
-        private static MercatorPoint tileToMercator(MercatorPoint d)
+        private static MercatorPoint tileToMercator(MercatorPoint point)
         {
-            double x = d.x / 53.5865938 - 2.0037508342789E7, y = 2.0037508342789E7 - d.y / 53.5865938;
+            double x = point.x / 53.5865938 - 2.0037508342789E7, y = 2.0037508342789E7 - point.y / 53.5865938;
             x = Math.Round(x);
             y = Math.Round(y);
             return new MercatorPoint((int)x, (int)y);
         }
 
-        private static double boundaryRestrict(double f, double e, double d)
+        private static double boundaryRestrict(double value, double min, double max)
         {
-            return Math.Max(Math.Min(f, d), e);
+            return Math.Max(Math.Min(value, max), min);
         }
 
         /// <summary>

@@ -199,13 +199,13 @@ namespace PELMENIA
             points_of_interest.Add(new reportAttentionRecord(coord, i, str, "other"));
         }
 
-        int tmp = i + 1;
-        if (tmp < track.Count)
+        int nextIndex = i + 1;
+        if (nextIndex < track.Count)
         {
           // Compares each frame with the next one. Any change is recorded at the later frame.
           str = CheckSensors(coord, track[i + 1]);
           if (str != null)
-            points_of_interest.Add(new reportAttentionRecord(track[tmp], tmp, str, "sensors"));
+            points_of_interest.Add(new reportAttentionRecord(track[nextIndex], nextIndex, str, "sensors"));
         }
       }
 
@@ -450,8 +450,8 @@ namespace PELMENIA
         else
         {
           double currentDeviation = CalculateDeviation(track[endPosition - 1].fuel_level, track[endPosition].fuel_level);
-          bool point = currentDeviation > 0.05;
-          if (!point || (track[endPosition - 1].fuel_level <= track[endPosition].fuel_level))
+          bool sharpDrop = currentDeviation > 0.05;
+          if (!sharpDrop || (track[endPosition - 1].fuel_level <= track[endPosition].fuel_level))
             break;
         }
       }
@@ -1480,27 +1480,27 @@ namespace PELMENIA
       __writer.append("</tbody>");
       __writer.append("</table>");
 
-      SaveFileDialog ofd = new SaveFileDialog();
+      SaveFileDialog sfd = new SaveFileDialog();
 
-      ofd.AddExtension = true;
-      ofd.CheckPathExists = true;
-      ofd.CheckFileExists = false;
-      ofd.DefaultExt = "html";
-      ofd.FileName = string.Format("{0} {1}.html", Language.Translate("Report"), DateTime.Now.ToString("dd MMMM yyyy HH.mm.ss"));
-      ofd.Filter = "HTML files (*.html;*.htm)|*.html;*.htm|All files (*.*)|*";
-      ofd.InitialDirectory = Headers.LastSaveOpenDir;
-      ofd.SupportMultiDottedExtensions = true;
-      ofd.Title = Language.Translate("SaveTheReportAs");
-      ofd.ValidateNames = true;
+      sfd.AddExtension = true;
+      sfd.CheckPathExists = true;
+      sfd.CheckFileExists = false;
+      sfd.DefaultExt = "html";
+      sfd.FileName = string.Format("{0} {1}.html", Language.Translate("Report"), DateTime.Now.ToString("dd MMMM yyyy HH.mm.ss"));
+      sfd.Filter = "HTML files (*.html;*.htm)|*.html;*.htm|All files (*.*)|*";
+      sfd.InitialDirectory = Headers.LastSaveOpenDir;
+      sfd.SupportMultiDottedExtensions = true;
+      sfd.Title = Language.Translate("SaveTheReportAs");
+      sfd.ValidateNames = true;
 
-      if (ofd.ShowDialog() != DialogResult.OK)
+      if (sfd.ShowDialog() != DialogResult.OK)
         return;
 
-      Headers.LastSaveOpenDir = Path.GetDirectoryName(ofd.FileName);
+      Headers.LastSaveOpenDir = Path.GetDirectoryName(sfd.FileName);
 
       try
       {
-        __writer.save(ofd.FileName);
+        __writer.save(sfd.FileName);
       }
       catch (Exception e)
       {
@@ -1514,12 +1514,12 @@ namespace PELMENIA
       try
       {
         // As Help's manual: on Unix the report is handed to xdg-open by name.
-        if (Environment.OSVersion.Platform == PlatformID.Unix) { Process.Start("xdg-open", "\"" + ofd.FileName + "\""); return; }
-        Process.Start(ofd.FileName);
+        if (Environment.OSVersion.Platform == PlatformID.Unix) { Process.Start("xdg-open", "\"" + sfd.FileName + "\""); return; }
+        Process.Start(sfd.FileName);
       }
       catch (Exception u)
       {
-        MessageBox.Show(string.Format(Language.Translate("CanNotOpenFileReport") + "\t\n\"{0}\"\t\n\n" + Language.Translate("ErrorMessage") + "\t\n{1}\t", ofd.FileName, u.Message), m_default_caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        MessageBox.Show(string.Format(Language.Translate("CanNotOpenFileReport") + "\t\n\"{0}\"\t\n\n" + Language.Translate("ErrorMessage") + "\t\n{1}\t", sfd.FileName, u.Message), m_default_caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
       }
     }
 

@@ -171,7 +171,7 @@ namespace PELMENIA
         //ID первого свободного устройства
         public static int FindFreeDeviceID()
         {
-            int last_id = -1;
+            int free_id = -1;
             // First pass finds a gap below an existing id, e.g. ids {3,4} give 2; ids {1,2,5} give
             // 4 here.
             string sql = "SELECT MIN(device_id-1) FROM devices WHERE ((device_id-1) <> ALL (SELECT device_id FROM devices)) AND device_id > 1;";
@@ -182,16 +182,16 @@ namespace PELMENIA
 
                 if (result != null && result is int)
                 {
-                    last_id = (int)result;
+                    free_id = (int)result;
                     
                     // Result over 255 means no usable id; -1 tells the caller the range is full.
-                    if (last_id > m_max_device_id)
+                    if (free_id > m_max_device_id)
                     {
                         return -1;
                     }
                     else
                     {
-                        return last_id;                        
+                        return free_id;                        
                     }
                 }                
             }
@@ -206,15 +206,15 @@ namespace PELMENIA
 
                 if (result != null && result is int)
                 {
-                    last_id = (int)result;
+                    free_id = (int)result;
 
-                    if (last_id > m_max_device_id)
+                    if (free_id > m_max_device_id)
                     {
                         return -1;
                     }
                     else
                     {
-                        return last_id;
+                        return free_id;
                     }
                 }                
             }

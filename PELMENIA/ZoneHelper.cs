@@ -617,9 +617,9 @@ namespace PELMENIA
             }
             else if (SelectedPointIndex < _editedZone.WgsPoints.Count - 1)
             {
-                Point prev_point = _gMap.WGS84PointToWindowPoint(_editedZone.WgsPoints[SelectedPointIndex + 1]);
+                Point next_point = _gMap.WGS84PointToWindowPoint(_editedZone.WgsPoints[SelectedPointIndex + 1]);
                 inserted_point =
-                    new Point((inserted_point.X + prev_point.X) / 2, (inserted_point.Y + prev_point.Y) / 2);
+                    new Point((inserted_point.X + next_point.X) / 2, (inserted_point.Y + next_point.Y) / 2);
             }
             else if (SelectedPointIndex == _editedZone.WgsPoints.Count - 1)
             {

@@ -186,7 +186,7 @@ namespace PELMENIA
             _ur02CheckedListBox.EndUpdate();
         }
 
-        private void fillUr03DevicesListBox(List<IMEI> ur02DeviceList)
+        private void fillUr03DevicesListBox(List<IMEI> ur03DeviceList)
         {
             List<object> items = Program.MF.ur03Multilist.CloneItemsData();
             int maxWidth = 0, tmpLength;
@@ -207,7 +207,7 @@ namespace PELMENIA
                         maxWidth = tmpLength;
                     }
 
-                    _ur03CheckedListBox.Items.Add(item, ur02DeviceList.Contains(item.Imei));
+                    _ur03CheckedListBox.Items.Add(item, ur03DeviceList.Contains(item.Imei));
                 }
             }
 

@@ -967,8 +967,8 @@ namespace PELMENIA
       dp.X += (int)m_ruler_pen.Width * 2;
       dp.Y += (int)m_ruler_pen.Width * 2;
             
-      string rua = Language.Translate("Distance") + ": " + Util.MetersToCorrectString(RulerHelper.GetDistance());
-      int namewidth = Util.GetStringWidth(rua, m_map_wnd, m_frame_buffer.Font) - 5;
+      string distanceText = Language.Translate("Distance") + ": " + Util.MetersToCorrectString(RulerHelper.GetDistance());
+      int namewidth = Util.GetStringWidth(distanceText, m_map_wnd, m_frame_buffer.Font) - 5;
       int pointHeight = m_frame_buffer.Font.Height;
       Point[] rect = new Point[4];
       rect[0] = dp;
@@ -976,7 +976,7 @@ namespace PELMENIA
       rect[2] = new Point(rect[1].X, rect[1].Y + pointHeight);
       rect[3] = new Point(rect[0].X, rect[0].Y + pointHeight);
       m_frame_buffer.FillPolygon(m_ruler_pen.Brush, rect);
-      m_frame_buffer.DrawText(rua, Brushes.White, rect[0]);
+      m_frame_buffer.DrawText(distanceText, Brushes.White, rect[0]);
     }
 
     private void DrawUR03TrackingObjects()

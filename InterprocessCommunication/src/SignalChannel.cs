@@ -19,11 +19,11 @@ namespace InterprocessCommunication
 
         public unsafe SignalChannel(string global_event_name)
         {
-            string suffix = String.Format("{0}", global_event_name);
+            string baseName = String.Format("{0}", global_event_name);
 
             // For example, "abc" gives "abc_fe" for the free event and "abc_fm" for the mapping.
-            m_signal_event_name = suffix;
-            m_free_event_name = String.Format("{0}_fe", suffix);
+            m_signal_event_name = baseName;
+            m_free_event_name = String.Format("{0}_fe", baseName);
             m_file_mapping_name = String.Format("{0}_fm", m_signal_event_name);
             m_signal_gps_data = new signal_gps_data();
         }

@@ -538,18 +538,18 @@ namespace PELMENIA.DbMgr
 		private void splitContainer_Resize(object sender, EventArgs e)
 		{
 			// нельзя в слишком маленькие тайлы
-			int minWidth = splitContainer.Width / 2;
+			int halfWidth = splitContainer.Width / 2;
 			// SplitterDistance throws when set outside its allowed range, so centring is skipped
 			// when half the width would leave either panel below Panel1MinSize. With width 300 and
 			// minimum 25, 150 lies in 25..275 and is applied. With width 40, 20 is below 25 and
 			// the splitter is left alone.
-			if (minWidth < splitContainer.Panel1MinSize ||
-				minWidth > splitContainer.Width - splitContainer.Panel1MinSize)
+			if (halfWidth < splitContainer.Panel1MinSize ||
+				halfWidth > splitContainer.Width - splitContainer.Panel1MinSize)
 			{
 				return;
 			}
 			// подровнять по центру
-			splitContainer.SplitterDistance = minWidth;
+			splitContainer.SplitterDistance = halfWidth;
 		}
 
 		// кнопка [Развернуть все]

@@ -420,12 +420,12 @@ namespace PELMENIA.common
         {
             get
             {
-                int time = _iniFile.ReadInt("report_interpolation_steps", 20);
+                int steps = _iniFile.ReadInt("report_interpolation_steps", 20);
 
-                if ((time < 2) ||
-                    (time > 60)) time = 20;
+                if ((steps < 2) ||
+                    (steps > 60)) steps = 20;
 
-                return time;
+                return steps;
             }
             set { _iniFile.WriteInt("report_interpolation_steps", value); }
         }
