@@ -302,7 +302,7 @@ namespace PELMENIA
 
         private static void _DoEventsDownloadOnDataDownloaded(object sender, DownloadDataCompletedEventArgs e)
         {
-            m_data = (!e.Cancelled && e.Error == null) ? m_data = (byte[])e.Result : null;
+            m_data = (!e.Cancelled && e.Error == null) ? e.Result : null;
             Thread.VolatileWrite(ref m_data_ready, 1);
         }
 

@@ -821,7 +821,7 @@ namespace PELMENIA
 
         private void HelpToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            // Mono's shell execute finds xdg-open for a document but never runs it (mono/mono#17204),
+            // Mono's shell execute finds xdg-open for a document but never runs it,
             // so on Unix the manual is handed to xdg-open by name.
             if (Environment.OSVersion.Platform == PlatformID.Unix) { System.Diagnostics.Process.Start("xdg-open", "\"" + Path.Combine(Application.StartupPath, "manual.pdf") + "\""); return; }
             System.Diagnostics.Process.Start(Application.StartupPath + "\\manual.pdf");

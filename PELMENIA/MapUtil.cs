@@ -69,8 +69,7 @@ namespace PELMENIA
 
             MercatorPoint mercator = new MercatorPoint(x, y1);
             MercatorPoint tiles = mercatorToTiles(mercator);
-            MercatorPoint fpp = getPixCoordFromTileCoord(tiles, zoom);
-            return fpp;
+            return getPixCoordFromTileCoord(tiles, zoom);
         }
 
         /// <summary>
@@ -154,8 +153,7 @@ namespace PELMENIA
                          c6 * Math.Sin(6 * phi) + c8 * Math.Sin(8 * phi);
             double lon = mpt.x / r_major;
 
-            var ff = new WGS84Point(lat, lon);
-            return ff;
+            return new WGS84Point(lat, lon);
         }
 
         /// <summary>

@@ -825,9 +825,7 @@ namespace PELMENIA
       int averageValue = sumValue / 2;
 
       // Вычислим отклонение значений топлива от среднего топлива
-      double deviationValue = averageValue != 0 ? (double)(maxValue - minValue) / averageValue : 0;
-
-      return deviationValue;
+      return averageValue != 0 ? (double)(maxValue - minValue) / averageValue : 0;
     }
 
     private static void ProcessZones(List<reportAttentionRecord> pointsOfInterest, List<gps_data_frame> track)
@@ -1384,8 +1382,7 @@ namespace PELMENIA
           interpolation_distance += _interpolation_distance;
 
           //высчитываем время зажигания
-          TimeSpan _ignition = getIgnitionTime(item);
-          ignition += _ignition;
+          ignition += getIgnitionTime(item);
 
         }
       }

@@ -139,8 +139,7 @@ namespace PELMENIA
                 }
             }
 
-            string default_str = Language.Translate("DeviceWithIdNotFound");
-            return String.Format(default_str, device_id);
+            return String.Format(Language.Translate("DeviceWithIdNotFound"), device_id);
         }
 
         //Обновляет имя и описание устройства

@@ -127,8 +127,7 @@ namespace INIFiles
 
 		public bool ReadBool(string key, bool default_value)
 		{
-			int temp = default_value ? 1 : 0;
-			int retvalue = ReadInt(key, temp);
+			int retvalue = ReadInt(key, default_value ? 1 : 0);
 
 			// Only 0 and 1 are recognised; any other stored number yields the default.
 			switch (retvalue)

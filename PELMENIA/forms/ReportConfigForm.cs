@@ -105,10 +105,8 @@ namespace PELMENIA.forms
 
         private void ReportConfigForm_Load(object sender, EventArgs e)
         {
-            string startTime = Headers.INIFile.ReadString("report_day_start_time", TIME_MIN);
-            this.StartTime.Text = startTime;
-            string endTime = Headers.INIFile.ReadString("report_day_end_time", TIME_MAX);
-            this.EndTime.Text = endTime;
+            this.StartTime.Text = Headers.INIFile.ReadString("report_day_start_time", TIME_MIN);
+            this.EndTime.Text = Headers.INIFile.ReadString("report_day_end_time", TIME_MAX);
 
             // Values from the INI file may be malformed, so the button state is computed here, not
             // assumed.
