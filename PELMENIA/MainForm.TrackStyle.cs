@@ -35,7 +35,7 @@ namespace PELMENIA
 
 		class ConfigurationTrackRendering
 		{
-			public float Width = 10;
+			public float Width = GMap.trackWidthDefault;
 			public Color Color = GMap.trackColorDefault;
 		}
 
@@ -226,11 +226,11 @@ namespace PELMENIA
 			// 10 is both the default and the fallback trigger. A missing key and an explicit 10
 			// are treated the same, and either one falls through to the "_width_max" key, whose
 			// own default is also 10.
-			float width = (float)Headers.INIFile.ReadDouble(String.Format("{0}_width", id), 10);
+			float width = (float)Headers.INIFile.ReadDouble(String.Format("{0}_width", id), GMap.trackWidthDefault);
 
-			if (width == 10)
+			if (width == GMap.trackWidthDefault)
 			{
-				width = (float)Headers.INIFile.ReadDouble(String.Format("{0}_width_max", id), 10);
+				width = (float)Headers.INIFile.ReadDouble(String.Format("{0}_width_max", id), GMap.trackWidthDefault);
 			}
 
 			Headers.INIFile.CurrentSection = iniSection;
@@ -244,11 +244,11 @@ namespace PELMENIA
 
 			Headers.INIFile.CurrentSection = "ur03_tracks_settings";
 
-			float width = (float)Headers.INIFile.ReadDouble(String.Format("{0}_width", imei.Value), 10);
+			float width = (float)Headers.INIFile.ReadDouble(String.Format("{0}_width", imei.Value), GMap.trackWidthDefault);
 
-			if (width == 10)
+			if (width == GMap.trackWidthDefault)
 			{
-				width = (float)Headers.INIFile.ReadDouble(String.Format("{0}_width_max", imei.Value), 10);
+				width = (float)Headers.INIFile.ReadDouble(String.Format("{0}_width_max", imei.Value), GMap.trackWidthDefault);
 			}
 
 			Headers.INIFile.CurrentSection = iniSection;

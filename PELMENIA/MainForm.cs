@@ -41,7 +41,7 @@ namespace PELMENIA
         private int ur03_multilist_position_previous = -1;
 
         private Point m_start_location = Point.Empty;
-        private float _configurationTrackWidthSave = 10f;
+        private float _configurationTrackWidthSave = GMap.trackWidthDefault;
 
         internal GMap Map;
         private WindowState _windowState;
@@ -113,7 +113,7 @@ namespace PELMENIA
 
             int ZOOM;
 
-            ZOOM = Headers.INIFile.ReadInt("map_zoom", 0);
+            ZOOM = Headers.INIFile.ReadInt("map_zoom", MapConst.DefaultMapZoom);
             // The defaults go through Deg2Rad, so the stored map centre is in radians.
             // SaveSettings writes WGS84MapCenter fields back under the same keys.
             Map.SetMapCenter(Headers.INIFile.ReadDouble("map_center_lat", MapUtil.Deg2Rad(55.755786)),
@@ -907,7 +907,7 @@ namespace PELMENIA
                     {
                         // Zoom is held within 0..17, so a wheel step at either limit leaves the
                         // zoom unchanged but still consumes the message.
-                        if (Map.Zoom < 17)
+                        if (Map.Zoom < MapConst.MaxMapZoom)
                         {
                             int newZoom = Map.Zoom + 1;
 
@@ -932,7 +932,7 @@ namespace PELMENIA
                     }
                     else
                     {
-                        if (Map.Zoom > 0)
+                        if (Map.Zoom > MapConst.MinMapZoom)
                         {
                             int newZoom = Map.Zoom - 1;
 

@@ -25,7 +25,7 @@ namespace PELMENIA
         /// </summary>
         public static MercatorPoint MapBlockFromMercatorPoint(MercatorPoint mpt)
         {
-            return new MercatorPoint(mpt.x / 256, mpt.y / 256);
+            return new MercatorPoint(mpt.x / MapConst.MapBlockSize, mpt.y / MapConst.MapBlockSize);
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace PELMENIA
         /// </summary>
         public static MercatorPoint PointInBlockFromMercatorPoint(MercatorPoint mpt)
         {
-            return new MercatorPoint(mpt.x % 256, mpt.y % 256);
+            return new MercatorPoint(mpt.x % MapConst.MapBlockSize, mpt.y % MapConst.MapBlockSize);
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace PELMENIA
         /// </summary>
         public static int GetMapSize(int zoomLevel)
         {
-            return GetMapBlockCount(zoomLevel) * 256;
+            return GetMapBlockCount(zoomLevel) * MapConst.MapBlockSize;
         }
 
         /// <summary>

@@ -110,9 +110,9 @@ namespace PELMENIA
             _tension.Increment = 0.05m;
             _maxPoints = AddNumber("MaxPointsInTrack", 1000, 100000, Settings.MaxPointsInTrack);
             _maxDays = AddNumber("MaxTrackPeriodDays", 1, 30, Settings.MaxTrackTimeDelta.Days);
-            _zoomOnTrack = AddNumber("ZoomLevelOnTrackChange", 0, 17, Settings.ZoomLevelOnTrackChange);
-            _zoomDirection = AddNumber("TrackDirectionMinZoomLevel", 0, 17, Settings.TrackDirectionMinZoomLevel);
-            _zoomView = AddNumber("TrackViewMinZoomLevel", 0, 17, Settings.TrackViewMinZoomLevel);
+            _zoomOnTrack = AddNumber("ZoomLevelOnTrackChange", MapConst.MinMapZoom, MapConst.MaxMapZoom, Settings.ZoomLevelOnTrackChange);
+            _zoomDirection = AddNumber("TrackDirectionMinZoomLevel", MapConst.MinMapZoom, MapConst.MaxMapZoom, Settings.TrackDirectionMinZoomLevel);
+            _zoomView = AddNumber("TrackViewMinZoomLevel", MapConst.MinMapZoom, MapConst.MaxMapZoom, Settings.TrackViewMinZoomLevel);
             _removeJitter = AddCheck("AlwaysRemoveJitter", Settings.AlwaysRemovedJitter);
             _tailPoints = AddNumber("RealTimeTrackMaxPointCount", 0, 100, Settings.RealTimeTrackMaxPointCount);
             _tailLine = AddCheck("RealTimeTrackShowTailLine", Settings.RealTimeTrackShowTailLine);

@@ -450,7 +450,7 @@ namespace PELMENIA
         else
         {
           double currentDeviation = CalculateDeviation(track[endPosition - 1].fuel_level, track[endPosition].fuel_level);
-          bool sharpDrop = currentDeviation > 0.05;
+          bool sharpDrop = currentDeviation > gps_data_frame.sensors_const.MAX_FUEL_SENSOR_TOLERANCE_FRACTION;
           if (!sharpDrop || (track[endPosition - 1].fuel_level <= track[endPosition].fuel_level))
             break;
         }
@@ -584,7 +584,7 @@ namespace PELMENIA
       double deviationLeftSide = CalculateDeviation(track[startPositionLeft].fuel_level, averageFuelRightSide);
       double deviationRightSide = CalculateDeviation(averageFuelLeftSide, track[startPositionRight].fuel_level);
 
-      return (deviationLeftSide < 0.05) || (deviationRightSide < 0.05);
+      return (deviationLeftSide < gps_data_frame.sensors_const.MAX_FUEL_SENSOR_TOLERANCE_FRACTION) || (deviationRightSide < gps_data_frame.sensors_const.MAX_FUEL_SENSOR_TOLERANCE_FRACTION);
     }
 
     private static bool CheckValidateFuelMethodStepMeanValue(List<gps_data_frame> track, int position)
@@ -642,7 +642,7 @@ namespace PELMENIA
       // Вычислим отклонения
       double deviation = CalculateDeviation(track[startPositionLeft].fuel_level, track[startPositionRight].fuel_level);
 
-      return deviation < 0.05;
+      return deviation < gps_data_frame.sensors_const.MAX_FUEL_SENSOR_TOLERANCE_FRACTION;
     }
 
     // пишем метод для поиска позиции со значением топлива ближайшего к искомому значению в пределах заданного интервала
@@ -686,7 +686,7 @@ namespace PELMENIA
       {
         double deviation11 = CalculateDeviation(track[position - 1].fuel_level, track[position + 1].fuel_level);
         double deviation22 = CalculateDeviation(track[position - 2].fuel_level, track[position + 2].fuel_level);
-        dangerousPoint &= ((deviation11 < 0.05) || (deviation22 < 0.05));    // проверка для остановки
+        dangerousPoint &= ((deviation11 < gps_data_frame.sensors_const.MAX_FUEL_SENSOR_TOLERANCE_FRACTION) || (deviation22 < gps_data_frame.sensors_const.MAX_FUEL_SENSOR_TOLERANCE_FRACTION));    // проверка для остановки
       }
 
       return dangerousPoint;

@@ -661,7 +661,7 @@ namespace PELMENIA
                 // Any failure while reading the file, such as a corrupt or locked PNG, yields a
                 // generated 256x256 grey placeholder with a translated message instead of an
                 // exception.
-                Bitmap img = new Bitmap(256, 256);
+                Bitmap img = new Bitmap(MapConst.MapBlockSize, MapConst.MapBlockSize);
                 using (Graphics gr = Graphics.FromImage(img))
                 {
                     gr.Clear(Color.FromArgb(204,204,204));

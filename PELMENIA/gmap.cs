@@ -382,14 +382,14 @@ namespace PELMENIA
     private void DrawMapBorderLines(MercatorPoint mrc_bl_n, Point w_pos, int mrc_bl_max)
     {
       if (mrc_bl_n.x == 0)
-        m_frame_buffer.DrawBorderLine(w_pos.X, w_pos.Y, w_pos.X, w_pos.Y + 256);
+        m_frame_buffer.DrawBorderLine(w_pos.X, w_pos.Y, w_pos.X, w_pos.Y + MapConst.MapBlockSize);
       if (mrc_bl_n.y == 0)
-        m_frame_buffer.DrawBorderLine(w_pos.X, w_pos.Y, w_pos.X + 256, w_pos.Y);
+        m_frame_buffer.DrawBorderLine(w_pos.X, w_pos.Y, w_pos.X + MapConst.MapBlockSize, w_pos.Y);
       if (mrc_bl_n.x == mrc_bl_max)
-        m_frame_buffer.DrawBorderLine(w_pos.X + 256, w_pos.Y, w_pos.X + 256, w_pos.Y + 256);
+        m_frame_buffer.DrawBorderLine(w_pos.X + MapConst.MapBlockSize, w_pos.Y, w_pos.X + MapConst.MapBlockSize, w_pos.Y + MapConst.MapBlockSize);
       if (mrc_bl_n.y == mrc_bl_max)
-        m_frame_buffer.DrawBorderLine(w_pos.X, w_pos.Y + 256, w_pos.X + 256,
-                                      w_pos.Y + 256);
+        m_frame_buffer.DrawBorderLine(w_pos.X, w_pos.Y + MapConst.MapBlockSize, w_pos.X + MapConst.MapBlockSize,
+                                      w_pos.Y + MapConst.MapBlockSize);
     }
 
     /// <summary>
@@ -401,7 +401,7 @@ namespace PELMENIA
     {
       // Tiles fully outside the window are skipped: a tile is 256 px, so any X or Y below -256 is
       // off screen.
-      if (w_pos.X < -256 || w_pos.Y < -256 || w_pos.X > M.w_size.X ||
+      if (w_pos.X < -MapConst.MapBlockSize || w_pos.Y < -MapConst.MapBlockSize || w_pos.X > M.w_size.X ||
           w_pos.Y > M.w_size.Y)
         return;
 
@@ -432,7 +432,7 @@ namespace PELMENIA
       if (!_alwaysUpdateMapCache && m_map_loader.MapBlockExistInCache(mrc_bl_n, M.zoom_level))
         return; // он уже загружен в кэше, повторная загрузка карты из сети не требуется
 
-      if (w_pos.X < -256 || w_pos.Y < -256 || w_pos.X > M.w_size.X ||
+      if (w_pos.X < -MapConst.MapBlockSize || w_pos.Y < -MapConst.MapBlockSize || w_pos.X > M.w_size.X ||
           w_pos.Y > M.w_size.Y)
         return;
 
@@ -466,10 +466,10 @@ namespace PELMENIA
 
       for (mrc_bl_n.y = 0; mrc_bl_n.y < mrc_bl_max; mrc_bl_n.y++)
       {
-        w_pos.Y = y_start + mrc_bl_n.y * 256;
+        w_pos.Y = y_start + mrc_bl_n.y * MapConst.MapBlockSize;
         for (mrc_bl_n.x = 0; mrc_bl_n.x < mrc_bl_max; mrc_bl_n.x++)
         {
-          w_pos.X = x_start + mrc_bl_n.x * 256;
+          w_pos.X = x_start + mrc_bl_n.x * MapConst.MapBlockSize;
 
           DrawMapBlockFromCache(mrc_bl_n, w_pos);
 
@@ -498,8 +498,8 @@ namespace PELMENIA
 
       // The ring count is the largest number of tiles needed from the centre tile to any window
       // edge, so the square spiral covers the whole window.
-      int width_blocks = Math.Max(w_pos.X / 256 + 1, (M.w_size.X - w_pos.X) / 256);
-      int height_blocks = Math.Max(w_pos.Y / 256 + 1, (M.w_size.Y - w_pos.Y) / 256);
+      int width_blocks = Math.Max(w_pos.X / MapConst.MapBlockSize + 1, (M.w_size.X - w_pos.X) / MapConst.MapBlockSize);
+      int height_blocks = Math.Max(w_pos.Y / MapConst.MapBlockSize + 1, (M.w_size.Y - w_pos.Y) / MapConst.MapBlockSize);
       int block_from_center_count = Math.Max(width_blocks, height_blocks);
 
       // The visible bounds are computed before OnMapChange so that the net loader receives the
@@ -526,29 +526,29 @@ namespace PELMENIA
         cnt += 2;
         mrc_bl_n.x--;
         mrc_bl_n.y--;
-        w_pos.X -= 256;
-        w_pos.Y -= 256;
+        w_pos.X -= MapConst.MapBlockSize;
+        w_pos.Y -= MapConst.MapBlockSize;
         for (int j = 1; j < cnt; ++j)
         {
-          w_pos.X += 256;
+          w_pos.X += MapConst.MapBlockSize;
           mrc_bl_n.x++;
           DrawMapBlockFromCache(mrc_bl_n, w_pos);
         }
         for (int j = 1; j < cnt; ++j)
         {
-          w_pos.Y += 256;
+          w_pos.Y += MapConst.MapBlockSize;
           mrc_bl_n.y++;
           DrawMapBlockFromCache(mrc_bl_n, w_pos);
         }
         for (int j = 1; j < cnt; ++j)
         {
-          w_pos.X -= 256;
+          w_pos.X -= MapConst.MapBlockSize;
           mrc_bl_n.x--;
           DrawMapBlockFromCache(mrc_bl_n, w_pos);
         }
         for (int j = 1; j < cnt; ++j)
         {
-          w_pos.Y -= 256;
+          w_pos.Y -= MapConst.MapBlockSize;
           mrc_bl_n.y--;
           DrawMapBlockFromCache(mrc_bl_n, w_pos);
         }
@@ -570,32 +570,32 @@ namespace PELMENIA
           cnt += 2;
           mrc_bl_n.x--;
           mrc_bl_n.y--;
-          w_pos.X -= 256;
-          w_pos.Y -= 256;
+          w_pos.X -= MapConst.MapBlockSize;
+          w_pos.Y -= MapConst.MapBlockSize;
           for (int j = 1; j < cnt; j++)
           {
-            w_pos.X += 256;
+            w_pos.X += MapConst.MapBlockSize;
             mrc_bl_n.x++;
 
             DrawMapBlockFromNetwork(mrc_bl_n, w_pos);
           }
           for (int j = 1; j < cnt; j++)
           {
-            w_pos.Y += 256;
+            w_pos.Y += MapConst.MapBlockSize;
             mrc_bl_n.y++;
 
             DrawMapBlockFromNetwork(mrc_bl_n, w_pos);
           }
           for (int j = 1; j < cnt; j++)
           {
-            w_pos.X -= 256;
+            w_pos.X -= MapConst.MapBlockSize;
             mrc_bl_n.x--;
 
             DrawMapBlockFromNetwork(mrc_bl_n, w_pos);
           }
           for (int j = 1; j < cnt; j++)
           {
-            w_pos.Y -= 256;
+            w_pos.Y -= MapConst.MapBlockSize;
             mrc_bl_n.y--;
 
             DrawMapBlockFromNetwork(mrc_bl_n, w_pos);
@@ -1254,8 +1254,8 @@ namespace PELMENIA
       // The centre is clamped so that at least about 50 px of map stays inside the window on each
       // side; with an 800 px window the x range is 350..(map size-1-350).
       int mrc_mpx_size = MapUtil.GetMapSize(zoom) - 1;
-      int border_x = M.w_size.X / 2 - 50;
-      int border_y = M.w_size.Y / 2 - 50;
+      int border_x = M.w_size.X / 2 - MapConst.MapMoveBorderSize;
+      int border_y = M.w_size.Y / 2 - MapConst.MapMoveBorderSize;
       int mrc_mpx_maxX = mrc_mpx_size - border_x;
       int mrc_mpx_maxY = mrc_mpx_size - border_y;
 
@@ -1339,7 +1339,7 @@ namespace PELMENIA
       mpt_left = new MercatorPoint();
       mpt_right = new MercatorPoint();
 
-      int bl_from_center = bl_from_center_cnt*256;
+      int bl_from_center = bl_from_center_cnt*MapConst.MapBlockSize;
       int mrc_map_size = MapUtil.GetMapSize(M.zoom_level);
 
       // mrc_x/mrc_y is the top-left corner of the centre tile in mercator pixels; the bounds
@@ -1354,13 +1354,13 @@ namespace PELMENIA
         mpt_left.x = mrc_map_size;
       // Mercator Y grows southward, so the larger Y gives the bottom latitude and the smaller Y
       // the top.
-      mpt_left.y = mrc_y + 256 + bl_from_center;
+      mpt_left.y = mrc_y + MapConst.MapBlockSize + bl_from_center;
       if (mpt_left.y < 0)
         mpt_left.y = 0;
       else if (mpt_left.y > mrc_map_size)
         mpt_left.y = mrc_map_size;
 
-      mpt_right.x = mrc_x + 256 + bl_from_center;
+      mpt_right.x = mrc_x + MapConst.MapBlockSize + bl_from_center;
       if (mpt_right.x < 0)
         mpt_right.x = 0;
       else if (mpt_right.x > mrc_map_size)
@@ -1463,10 +1463,10 @@ namespace PELMENIA
         M.last_zoom_level = M.zoom_level;
 
         // The zoom is clamped to 0..17, so Zoom may then hold a value other than the one assigned.
-        if (value < 0)
-          M.zoom_level = 0;
+        if (value < MapConst.MinMapZoom)
+          M.zoom_level = MapConst.MinMapZoom;
         else
-          M.zoom_level = value <= 17 ? M.zoom_level = value : M.zoom_level = 17;
+          M.zoom_level = value <= MapConst.MaxMapZoom ? value : MapConst.MaxMapZoom;
 
         if (Zoom < OptForm.Settings.TrackDirectionMinZoomLevel)
           TrackHelper.ResetSelectedPoints(false);
@@ -1584,7 +1584,7 @@ namespace PELMENIA
       {
         // The width scales linearly with zoom, reaching the full width at zoom 17 and never going
         // below 1 px: zoom 5 with width 10 gives about 2.9 px.
-        float d = Zoom/17.0f;
+        float d = Zoom/(float)MapConst.MaxMapZoom;
         float w = d*_trackWidth;
         if (w < 1.0f) w = 1.0f;
         return w; 

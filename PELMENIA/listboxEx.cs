@@ -48,7 +48,7 @@ namespace PELMENIA
             // The message is consumed and never reaches ListBox. The wheel therefore moves the
             // selection by one item and makes it the top row, and it does nothing when no item is
             // selected.
-            if (m.Msg == 0x020a)
+            if (m.Msg == WinAPI.user32.WM_MOUSEWHEEL)
             {
                 int direction = (short)(((long)m.WParam >> 16));
 

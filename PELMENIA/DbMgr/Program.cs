@@ -22,7 +22,7 @@ namespace PELMENIA.DbMgr
     {
       bool createdNew;
       // AutoReset lets one Set from a second launch wake the first instance once.
-      startupEvent = new EventWaitHandle( false, EventResetMode.AutoReset, "{BD105CBB-2C76-435e-8881-04EF118752FA}", out createdNew );
+      startupEvent = new EventWaitHandle( false, EventResetMode.AutoReset, Options.dbMgrGUID, out createdNew );
       if ( !createdNew )
       {
         startupEvent.Set();

@@ -264,7 +264,7 @@ namespace PELMENIA.common
 
                 // Zoom levels outside 0..17 fall back to the default; the two getters below follow
                 // the same rule.
-                if ((level > 17) || (0 > level))
+                if ((level > MapConst.MaxMapZoom) || (MapConst.MinMapZoom > level))
                     level = 10;
 
                 return level;
@@ -278,7 +278,7 @@ namespace PELMENIA.common
             {
                 int level = _iniFile.ReadInt("track_direction_min_zoom_level", 11);
 
-                if ((level > 17) || (0 > level))
+                if ((level > MapConst.MaxMapZoom) || (MapConst.MinMapZoom > level))
                     level = 11;
 
                 return level;
@@ -292,7 +292,7 @@ namespace PELMENIA.common
             {
                 int level = _iniFile.ReadInt("track_view_min_zoom_level", 5);
 
-                if ((level > 17) || (0 > level))
+                if ((level > MapConst.MaxMapZoom) || (MapConst.MinMapZoom > level))
                     level = 5;
 
                 return level;
