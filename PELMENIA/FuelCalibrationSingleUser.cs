@@ -54,32 +54,32 @@ namespace PELMENIA
 
             // Delete and inserts go out as one command text, so the id's stored rows are fully
             // replaced. X is saved as hw_unit and Y as litre.
-            string delete = "DELETE FROM fuel_level_calibration WHERE ur02_id='" + id.ToString() + "'; ";
+            string query = "DELETE FROM fuel_level_calibration WHERE ur02_id='" + id.ToString() + "'; ";
 
             foreach (Point p in points)
             {
                 string column = "ur02_id, hw_unit, litre";
                 string values = "'" + id.ToString() + "', '" + p.X + "', '" + p.Y + "'";
-                delete += "INSERT INTO fuel_level_calibration(" + column + ") VALUES (" + values + "); ";
+                query += "INSERT INTO fuel_level_calibration(" + column + ") VALUES (" + values + "); ";
             }
 
-            NpgsqlCommand command = new NpgsqlCommand(delete, _dbConn);
+            NpgsqlCommand command = new NpgsqlCommand(query, _dbConn);
             command.ExecuteNonQuery();
         }
 
         protected override string GetQueryForUpdateDataImei(List<Point> points, IMEI imei)
         {
             // Builds the same delete-then-insert text for rows keyed by IMEI instead of ur02_id.
-            string delete = "DELETE FROM fuel_level_calibration WHERE ur03_imei='" + imei + "'; ";
+            string query = "DELETE FROM fuel_level_calibration WHERE ur03_imei='" + imei + "'; ";
 
             foreach (Point p in points)
             {
                 string column = "ur03_imei, hw_unit, litre";
                 string values = "'" + imei + "', '" + p.X + "', '" + p.Y + "'";
-                delete += "INSERT INTO fuel_level_calibration(" + column + ") VALUES (" + values + "); ";
+                query += "INSERT INTO fuel_level_calibration(" + column + ") VALUES (" + values + "); ";
             }
 
-            return delete;
+            return query;
         }
 
         private void SelectDataUr02()

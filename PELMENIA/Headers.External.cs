@@ -79,13 +79,13 @@ namespace PELMENIA
 
             m_client = CreateWebClient();
 
-            bool first_time = true;
+            bool client_without_proxy = true;
             if (OptForm.Settings.WebProxy != null)
             {
                 m_client.Proxy = OptForm.Settings.WebProxy;
                 m_client.CachePolicy = new System.Net.Cache.RequestCachePolicy(
                     System.Net.Cache.RequestCacheLevel.NoCacheNoStore);
-                first_time = false;
+                client_without_proxy = false;
             }
 
             string updater_filename = null;
@@ -104,9 +104,9 @@ namespace PELMENIA
                     }
                     catch
                     {
-                        if (!first_time)
+                        if (!client_without_proxy)
                         {
-                            first_time = true;
+                            client_without_proxy = true;
                             m_client = CreateWebClient();
                             continue;
                         }
