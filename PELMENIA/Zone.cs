@@ -143,7 +143,6 @@ namespace PELMENIA
 					// Days not listed become non-working; a repeated index just sets the same day
 					// again.
 					Array.Clear(_workingDays, 0, _workingDays.Length);
-					indexEnumerator.Reset();
 					while (indexEnumerator.MoveNext())
 					{
 						// Elements must be boxed ints, or the cast throws. Monday-first indices
@@ -208,7 +207,11 @@ namespace PELMENIA
 				DateTime dt = DateTime.UtcNow;
 				// Only whole seconds are removed: 10:15:42.300 becomes 10:15:00.300.
 				dt = dt.AddSeconds(-dt.Second);
-				SetTimeInterval(dt, dt.AddHours(1), true);
+				// Between 23:00 and 24:00 UTC the hour crosses midnight, which working days reject.
+				if (!SetTimeInterval(dt, dt.AddHours(1), true))
+				{
+					SetTimeInterval(dt, dt.AddHours(1), false);
+				}
 			}
 
 			/// <summary>

@@ -49,7 +49,11 @@ public class ZoneReportTests
         zone.Ur02DeviceList.Add(1);
         Assert.True(zone.WorkingTime.SetTimeInterval(new DateTime(2026, 12, 1, 6, 0, 0, DateTimeKind.Utc), new DateTime(2026, 12, 1, 18, 0, 0, DateTimeKind.Utc), true));
         zone.WorkingTime.Enabled = true;
-        zone.WorkingTime.WorkingDays.SetWorkingDays(new[] { 0, 2, 6 });
+        // a query's enumerator, which cannot be reset
+        zone.WorkingTime.WorkingDays.SetWorkingDays(new[] { 0, 2, 6 }.Select(d => d));
+        // a new zone's interval is an hour from now, also between 23:00 and 24:00 UTC
+        Zone.WorkingTimeInfo hour = new Zone().WorkingTime;
+        Assert.Equal(TimeSpan.FromHours(1), hour.TimeEndUTC - hour.TimeBeginUTC);
 
         string file = System.IO.Path.GetTempFileName();
         try
