@@ -319,7 +319,7 @@ namespace PELMENIA
                 return;
             }
 
-            valueLitre = Convert.ToInt32(doubleValueLitre) * 1000;
+            valueLitre = Convert.ToInt32(doubleValueLitre * 1000);
 
             // Since _points is sorted, prev becomes the last point below this row and next the
             // first point above it. The row's own X is skipped.

@@ -231,8 +231,16 @@ public class DeviceTests
             Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
             var edited = new List<Point>(points);
             using (var form = new FormCalibrationFuel("test", ref edited))
+            {
                 typeof(FormCalibrationFuel).GetMethod("BuildPoints", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
-            Assert.Equal(points.Select(p => new Point(p.X / 16 * 16, p.Y / 10 * 10)), edited);
+                Assert.Equal(points.Select(p => new Point(p.X / 16 * 16, p.Y / 10 * 10)), edited);
+
+                // 39.5 l, a fraction up to the next row's litres, is taken as it is.
+                var grid = (System.Windows.Forms.DataGridView)form.Controls["pointsView"];
+                grid[1, 1].Value = "39.5";
+                Assert.Null(TrackTests.Answer(System.Windows.Forms.DialogResult.OK, () => typeof(FormCalibrationFuel).GetMethod("VerifyValues", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { 1 })));
+                Assert.Equal(39500, edited[1].Y);
+            }
         }
         finally { Thread.CurrentThread.CurrentCulture = culture; }
     }

@@ -66,7 +66,7 @@ public class TrackTests
     }
 
     // Runs action; the message box it shows is answered with answer. Gives the box's text.
-    static string Answer(DialogResult answer, Action action)
+    internal static string Answer(DialogResult answer, Action action)
     {
         string text = null;
         var timer = new System.Windows.Forms.Timer { Interval = 50 };
