@@ -740,6 +740,7 @@ namespace PELMENIA
                 {
                     BinaryFormatter bf = new BinaryFormatter();
                     bf.Context = new StreamingContext(StreamingContextStates.All);
+                    bf.Binder = new ZoneListBinder();
                     importZoneList = (ZoneList)bf.Deserialize(fs);
                 }
             }
@@ -784,6 +785,29 @@ namespace PELMENIA
 
             MessageBox.Show(Language.Translate("ImportingListOfZonesHasBeenSuccessfully") + "\t", _importZoneListMessageCaption,
                 MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
+        /// <summary>
+        /// Lets an imported file build only the types that a saved zone list holds.
+        /// </summary>
+        private sealed class ZoneListBinder : SerializationBinder
+        {
+            private static readonly Type[] _zoneListTypes =
+            {
+                typeof(ZoneList), typeof(List<Zone>), typeof(Zone[]), typeof(Zone), typeof(Zone.WorkingTimeInfo),
+                typeof(Zone.WorkingTimeInfo.WorkingDaysArray), typeof(List<WGS84Point>), typeof(WGS84Point[]), typeof(WGS84Point),
+                typeof(List<int>), typeof(List<IMEI>), typeof(IMEI[]), typeof(IMEI), typeof(Color), typeof(System.Drawing.Drawing2D.HatchStyle)
+            };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (Array.IndexOf(_zoneListTypes, type) < 0)
+                {
+                    throw new SerializationException(typeName);
+                }
+                return type;
+            }
         }
     }
 }
